@@ -100,7 +100,7 @@ public class BeesBehaviour : DodoEnemyBehaviour
 		_bIsActivated = true;
 
 		// Only the lead bee targets the player; it splits the remaining count between two wings,
-		// e.g. _BeeCount 6 gives Round(2.5)=2 left and Ceil(2.5)=3 right, total 1+2+3.
+		// e.g. _BeeCount 6 gives Floor(2.5)=2 left and Ceil(2.5)=3 right, total 1+2+3.
 		if(_Target.CompareTag("Player"))
 		{
 			// Instante left wing bee
@@ -116,7 +116,7 @@ public class BeesBehaviour : DodoEnemyBehaviour
 				LeftAnchor.transform.position = vNewLeftPos;
 				_LeftAnchor = LeftAnchor;
 			}
-			InstantiateFollowerBee(vNewLeftPos, _LeftAnchor, true, (int)Mathf.Round((float)(_BeeCount- 1)/2));
+			InstantiateFollowerBee(vNewLeftPos, _LeftAnchor, true, (int)Mathf.Floor((float)(_BeeCount- 1)/2));
 			
 			// Instantiate right wing bee
 			vLocalDroitePos = new Vector3(Mathf.Cos(240f * Mathf.Deg2Rad), 0f, -(Mathf.Sin(240f * Mathf.Deg2Rad))) * _fDistanceBetweenBee;
@@ -321,6 +321,7 @@ public class BeesBehaviour : DodoEnemyBehaviour
 	public override void SelfDestroy()
 	{
 		base.SelfDestroy ();
+		DodoGameManager.instance._EnemySounds.UnRegisterBee(transform);
 
 		//Set other bees off the circle, by making them following player
 		foreach(BeesBehaviour bvh in _ChildrenBees)

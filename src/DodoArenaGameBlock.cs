@@ -19,6 +19,8 @@ public class DodoArenaGameBlock : DodoGameBlock {
 	
 	protected override void InitBlock () {
 		base.InitBlock ();
+		_State = DisplacementState.Phase1;
+		_fTimeEllapsed = 0;
 
 		// Saved so the camera offset is always applied to the position it had before the block,
 		// not added up frame by frame.

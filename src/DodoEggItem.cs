@@ -209,13 +209,13 @@ public class DodoEggItem : DodoPickableItem
 	
 	protected override void PickItem()
 	{
-		PreparePickItem();
 		if(_BoosterEgg)
 		{
 			SuckItemBy(_Player);
 		}
 		else
 		{
+			PreparePickItem();
 			PickEgg();
 		}
 

@@ -114,11 +114,11 @@ public class DodoEnemyWave : DodoGameElement
 			if(_InGameEnemyList[i].Activated){
 				continue;
 			}
-			else if(_InGameEnemyList[i]._ActivationType == DodoEnemyBehaviour.ActivationType.triggerByDuration
+			else if(_InGameEnemyList[i]._ActivationType == DodoEnemyBehaviour.ActivationType.time
 			        && _InGameEnemyList[i]._fActivationTime < _WaveEllapsedTime){
 				_InGameEnemyList[i].ActivateElement(false);
 			}
-			else if(_InGameEnemyList[i]._ActivationType != DodoEnemyBehaviour.ActivationType.triggerByDuration
+			else if(_InGameEnemyList[i]._ActivationType != DodoEnemyBehaviour.ActivationType.time
 			        && _InGameEnemyList[i]._fActivationTime != 0
 			        && _InGameEnemyList[i]._ActivationBeginTime!=-1){ //< prevent the trigoer to activate BEFORE we set the ActivationBeginTime)
 				_InGameEnemyList[i].ActivateElement(true);
@@ -264,6 +264,7 @@ public class DodoEnemyWave : DodoGameElement
 		hedgehog._ActivationType	    = p_Enemy._ActivationType;
 		hedgehog._fActivationTime 	    = p_Enemy._fActivationTime;
 		hedgehog._selectedTriggerIndex  = p_Enemy._selectedTriggerIndex;
+		hedgehog._vDisplacementVector   = p_Enemy._vDisplacementVector;
 
 		hedgehog._fTimeToReachDestination = p_Enemy._fTimeToReachDestination;
 		hedgehog._SpikeCount 			= p_Enemy._SpikeCount;

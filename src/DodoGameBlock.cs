@@ -129,6 +129,11 @@ public class DodoGameBlock : DodoGameScript
 			SpawnFeather();
 	}
 	
+	void Update()
+	{
+		UpdateBlock();
+	}
+
 	protected virtual void UpdateBlock () {
 	
 	}

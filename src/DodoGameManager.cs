@@ -96,6 +96,7 @@ public class DodoGameManager : DodoGameScript, InGameTweaker.Listener
         InGame = 2,
         GameOver = 3,
         Pause = 4,
+        Onboarding = 5,
     }
 
     public float SpeedModifier
@@ -441,7 +442,6 @@ public class DodoGameManager : DodoGameScript, InGameTweaker.Listener
         UpdateEnemies();
         UpdateBonus();
         UpdateShoot();
-        UpdateDifficulty();
     }
 
     private void UpdateGameState()
@@ -707,8 +707,7 @@ public class DodoGameManager : DodoGameScript, InGameTweaker.Listener
 
     public void UpdateDifficulty()
     {
-        // Runs every unpaused frame from the start of loading, so the value counts frames, not
-        // waves.
+        // Called once per round by the DODO_END_ROUND trigger.
         _fWaveDifficulty++;
     }
 
@@ -1059,7 +1058,7 @@ public class DodoGameManager : DodoGameScript, InGameTweaker.Listener
             (-(float)_GameParams._GameplayParam._PlayableZone.width / 2.0f),
             (_GameParams._GameplayParam._PlayableZone.bottomZLimit),
             (_GameParams._GameplayParam._PlayableZone.width),
-            (_GameParams._GameplayParam._PlayableZone.bottomZLimit + _GameParams._GameplayParam._PlayableZone.topZLimit)
+            (_GameParams._GameplayParam._PlayableZone.topZLimit - _GameParams._GameplayParam._PlayableZone.bottomZLimit)
         );
 
         // The hitbox zone is 1 unit wider on each side in x and 1.5 units deeper on each side in
@@ -1296,7 +1295,8 @@ public class DodoGameManager : DodoGameScript, InGameTweaker.Listener
         TutorialScreenActions.DisableTutorial();
         _InGameHelp.DisableHelp();
 
-        if (_Player._DeathReason == DodoGameplayBehaviour.DeathReason.ExitZone)
+        if (_Player._DeathReason == DodoGameplayBehaviour.DeathReason.ExitZone ||
+            _Player._DeathReason == DodoGameplayBehaviour.DeathReason.Explosion)
         {
             _HUD.DisplayEndScreen();
         }

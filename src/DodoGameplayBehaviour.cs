@@ -916,7 +916,7 @@ public class DodoGameplayBehaviour : DodoGameScript
 		if(!bGold)
 			_SoundBehaviour.GemSound.Play(_EggChainCount % _SoundBehaviour.GemSound.GetClipCount());
 		else
-			_SoundBehaviour.GoldGemSound.Play(_EggChainCount % _SoundBehaviour.GemSound.GetClipCount());
+			_SoundBehaviour.GoldGemSound.Play(_EggChainCount % _SoundBehaviour.GoldGemSound.GetClipCount());
 	}
 	
 	public void AddEggCount(bool bGold)
@@ -1310,7 +1310,7 @@ public class DodoGameplayBehaviour : DodoGameScript
 		
 		_DodoHat_Sombrero.SetActive(false);
 		_DodoHeadFeather.SetActive(true);
-		_SoundBehaviour.MexicoGet.Stop();
+		_SoundBehaviour.MexicoLoop.Stop();
 		_SoundBehaviour.ChangeToNormalMusic();
 	}
 	#endregion //SPEEDY

@@ -337,8 +337,8 @@ public class DodoSoundBehaviour : DodoGameScript
 		_CurrentMusic.Add(_Music_Mexico_Percs);
 		_CurrentMusic.Add(_Music_Mexico_Voice);
 		
-		// _fadeTime is not reset here, so a crossfade begun while another fade is running
-		// continues that fade's elapsed time.
+		// Each crossfade starts from zero.
+		_fadeTime = 0.0f;
 		FadeOutMusic = true;
 	}
 	
@@ -367,6 +367,7 @@ public class DodoSoundBehaviour : DodoGameScript
 		_CurrentMusic.Clear();
 		_CurrentMusic.Add(_Music);
 		
+		_fadeTime = 0.0f;
 		FadeOutMusic = true;
 	}
 	

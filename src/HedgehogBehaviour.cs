@@ -262,9 +262,9 @@ public class HedgehogBehaviour : DodoEnemyBehaviour {
 				_fTimeEllapsed = 0.0f;
 				_fMoveProgression = 0.0f;
 				_vInitialPosition = transform.position;
-				// The leave duration is fixed at 5 s and overwrites the authored entry time for
-				// the rest of this life.
-				_fTimeToReachDestination = 5.0f;
+				// The leave duration set by the wave overwrites the authored entry time for the
+				// rest of this life.
+				_fTimeToReachDestination = _TimeToLeaveArea;
 				DodoGameManager.instance._EnemySounds.HedgehogRunSound.Play();
 				_StingsGameObject.SetActive(false);
 			}

@@ -38,7 +38,7 @@ public class MoleBehaviour : DodoEnemyBehaviour {
 	}
 	
 	public override void InitValue() {
-		_iLife = _Params._TatouParam._iLife;
+		_iLife = _Params._MoleParam._iLife;
 		_shootCount = 0;
 		_shootTimer = 0;
 		_timer = 0;

@@ -38,7 +38,7 @@ public class TatouBehaviour : DodoEnemyBehaviour {
 	}
 	
 	public override void InitValue() {
-		_Target = (DodoGameManager.instance._Player as DodoMonoBehaviour).gameObject;
+		_Target = (DodoGameManager.instance._Player as DodoGameScript).gameObject;
 		_Render.transform.localScale = new Vector3(_Params._TatouParam._fScaleFactor, _Params._TatouParam._fScaleFactor, _Params._TatouParam._fScaleFactor);
 		_iLife = _Params._TatouParam._iLife;
 		
@@ -120,12 +120,9 @@ public class TatouBehaviour : DodoEnemyBehaviour {
 	
 	private void UpdateSpeed() {
 		if(_State == TatouState.Chase) {
-			// While below _AccelerationTime, time advances twice: once unscaled and once scaled by
-			// SpeedRatio.
+			// Time advances once a frame, scaled by SpeedRatio, until _AccelerationTime.
 			if(_fEllapsedTime < _Params._TatouParam._AccelerationTime)
-				_fEllapsedTime += Time.deltaTime;
-			
-			_fEllapsedTime+=Time.deltaTime*DodoGameBlockManager.instance.SpeedRatio;
+				_fEllapsedTime+=Time.deltaTime*DodoGameBlockManager.instance.SpeedRatio;
 			
 			// Elapsed time divided by acceleration time gives the point on the curve. For example,
 			// 0.5 s out of 1 s evaluates the curve at 0.5.

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace TELVOVIO.Engine
+{
+    // Parameter asset a game derives to tune its boosters.
+    public abstract class BoosterParameters : ScriptableObject
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace UnityEngine.UI
+{
+    // The scripts name this namespace with `using` only; nothing in it is used.
+    internal static class NamespaceMarker
+    {
+    }
+}

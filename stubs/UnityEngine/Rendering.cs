@@ -1,0 +1,210 @@
+// Stand-in for Unity's rendering objects (nothing is drawn): Renderer, MeshRenderer, Material, Shader, MeshFilter, Mesh,
+// CombineInstance, Texture.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class Shader : Object
+    {
+        public static Shader Find(string name)
+        {
+            Shader shader = new Shader();
+            shader.name = name;
+            return shader;
+        }
+    }
+
+    public class Material : Object
+    {
+        [SerializeField]
+        Shader m_Shader;
+
+        public Material(Shader shader)
+        {
+            m_Shader = shader;
+        }
+
+        public Material(Material source)
+        {
+            m_Shader = source.m_Shader;
+            name = source.name;
+        }
+
+        public Shader shader
+        {
+            get { return m_Shader; }
+            set { m_Shader = value; }
+        }
+    }
+
+    public class Texture : Object
+    {
+    }
+
+    public class Texture2D : Texture
+    {
+        static Texture2D s_White;
+
+        public static Texture2D whiteTexture
+        {
+            get { return s_White ?? (s_White = new Texture2D()); }
+        }
+    }
+
+    public class Renderer : Component
+    {
+        [SerializeField]
+        bool m_Disabled;
+        [SerializeField]
+        bool m_CastShadows = true;
+        [SerializeField]
+        Material[] m_Materials = new Material[0];
+        bool m_Instanced;
+
+        public bool enabled
+        {
+            get { return !m_Disabled; }
+            set { m_Disabled = !value; }
+        }
+
+        public bool castShadows
+        {
+            get { return m_CastShadows; }
+            set { m_CastShadows = value; }
+        }
+
+        // Copies of the array, as in Unity.
+        public Material[] sharedMaterials
+        {
+            get { return (Material[])m_Materials.Clone(); }
+            set { m_Materials = (Material[])value.Clone(); }
+        }
+
+        public Material sharedMaterial
+        {
+            get { return m_Materials.Length > 0 ? m_Materials[0] : null; }
+            set { m_Materials = new[] { value }; }
+        }
+
+        // This renderer's own copy of its first material, made on first use.
+        public Material material
+        {
+            get
+            {
+                if (!m_Instanced && m_Materials.Length > 0 && !ReferenceEquals(m_Materials[0], null))
+                {
+                    Material copy = new Material(m_Materials[0]);
+                    copy.name = m_Materials[0].name + " (Instance)";
+                    m_Materials[0] = copy;
+                    m_Instanced = true;
+                }
+                return sharedMaterial;
+            }
+            set
+            {
+                sharedMaterial = value;
+                m_Instanced = true;
+            }
+        }
+    }
+
+    public class MeshRenderer : Renderer
+    {
+    }
+
+    public class MeshFilter : Component
+    {
+        [SerializeField]
+        Mesh m_Mesh;
+        bool m_Owned;
+
+        public Mesh sharedMesh
+        {
+            get { return m_Mesh; }
+            set { m_Mesh = value; }
+        }
+
+        // This filter's own copy of its mesh, made on first use.
+        public Mesh mesh
+        {
+            get
+            {
+                if (!m_Owned)
+                {
+                    m_Mesh = ReferenceEquals(m_Mesh, null) ? new Mesh() : (Mesh)Instantiate(m_Mesh);
+                    m_Owned = true;
+                }
+                return m_Mesh;
+            }
+            set
+            {
+                m_Mesh = value;
+                m_Owned = true;
+            }
+        }
+    }
+
+    public struct CombineInstance
+    {
+        public Mesh mesh { get; set; }
+        public int subMeshIndex { get; set; }
+        public Matrix4x4 transform { get; set; }
+    }
+
+    public class Mesh : Object
+    {
+        [SerializeField]
+        Vector3[] m_Vertices = new Vector3[0];
+        [SerializeField]
+        int[] m_Triangles = new int[0];
+
+        // Copies of the arrays, as in Unity.
+        public Vector3[] vertices
+        {
+            get { return (Vector3[])m_Vertices.Clone(); }
+            set { m_Vertices = (Vector3[])value.Clone(); }
+        }
+
+        public int[] triangles
+        {
+            get { return (int[])m_Triangles.Clone(); }
+            set { m_Triangles = (int[])value.Clone(); }
+        }
+
+        public int vertexCount
+        {
+            get { return m_Vertices.Length; }
+        }
+
+        public void Clear()
+        {
+            m_Vertices = new Vector3[0];
+            m_Triangles = new int[0];
+        }
+
+        // Joins the meshes: their vertices moved by each instance's matrix, their triangles renumbered after them.
+        public void CombineMeshes(CombineInstance[] combine, bool mergeSubMeshes = true, bool useMatrices = true)
+        {
+            List<Vector3> vertices = new List<Vector3>();
+            List<int> triangles = new List<int>();
+            foreach (CombineInstance instance in combine)
+            {
+                if (ReferenceEquals(instance.mesh, null))
+                {
+                    continue;
+                }
+                int offset = vertices.Count;
+                foreach (Vector3 v in instance.mesh.m_Vertices)
+                {
+                    vertices.Add(useMatrices ? instance.transform.MultiplyPoint3x4(v) : v);
+                }
+                foreach (int index in instance.mesh.m_Triangles)
+                {
+                    triangles.Add(index + offset);
+                }
+            }
+            m_Vertices = vertices.ToArray();
+            m_Triangles = triangles.ToArray();
+        }
+    }
+}
