@@ -227,6 +227,7 @@ public static partial class Scenes
         Node<ObjectPool>("ObjectPool", null)._Prefabs = new List<GameObject>(a.Pooled);
         Node<TutorialScreenActions>("TutorialScreen", null).m_screen = Node("Tutorial", null);
         Node<PopupPause>("PausePopupHolder", null).m_popup = Node("PausePopup", null);
+        Button("Resume", PopupPause.Instance.m_popup, () => PopupPause.Toggle(null));
         PopupPause.Instance.m_popup.SetActive(false);
         TutorialScreenActions.Instance.m_screen.SetActive(false);
         WatchShown(TutorialScreenActions.Instance.m_screen);
@@ -266,6 +267,7 @@ public static partial class Scenes
         manager._InGameHelp = BuildHelp();
 
         Watch("State", () => manager.State.ToString());
+        Watch("Tweaker", () => InGameTweaker.Instance.IsShown ? "shown" : "hidden");
         Watch("Hat", () => manager._Player.GetCurrentHat() == null ? "none" : manager._Player.GetCurrentHat().name);
         Watch("Wave", () => blocks.CurrentBlock != null && blocks.CurrentBlock._ActiveWave != null ? blocks.CurrentBlock._ActiveWave.name : "none");
         Watch("Music", () =>

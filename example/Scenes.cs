@@ -90,7 +90,7 @@ public static partial class Scenes
         sound._Clips = new AudioClip[clips];
         for (int i = 0; i < clips; ++i)
         {
-            sound._Clips[i] = new AudioClip { name = name + "_" + i };
+            sound._Clips[i] = AudioClip.Create(name + "_" + i, 44100, 1, 44100, false);
         }
         return go;
     }

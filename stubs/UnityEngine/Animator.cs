@@ -19,8 +19,7 @@ namespace UnityEngine
         // Serialized, so the events survive Instantiate.
         [SerializeField]
         List<ClipEvent> m_ClipEvents = new List<ClipEvent>();
-        readonly Dictionary<string, float> m_Floats = new Dictionary<string, float>();
-        readonly Dictionary<string, bool> m_Bools = new Dictionary<string, bool>();
+        readonly Dictionary<string, object> m_Parameters = new Dictionary<string, object>();
         List<ClipEvent> m_Pending;
         float m_Elapsed;
 
@@ -38,26 +37,15 @@ namespace UnityEngine
             m_Elapsed = 0f;
         }
 
+        // Parameters only steer the clips' blending, which is art: they are kept, nothing reads them.
         public void SetFloat(string name, float value)
         {
-            m_Floats[name] = value;
-        }
-
-        public float GetFloat(string name)
-        {
-            float value;
-            return m_Floats.TryGetValue(name, out value) ? value : 0f;
+            m_Parameters[name] = value;
         }
 
         public void SetBool(string name, bool value)
         {
-            m_Bools[name] = value;
-        }
-
-        public bool GetBool(string name)
-        {
-            bool value;
-            return m_Bools.TryGetValue(name, out value) && value;
+            m_Parameters[name] = value;
         }
 
         // Deactivating the object resets the animator: pending events are dropped. Disabling only pauses them.
@@ -94,9 +82,9 @@ namespace UnityEngine
         }
     }
 
+    // Unity's playback state of a legacy animation clip; nothing plays here, its speed is kept.
     public sealed class AnimationState
     {
-        public string name = "";
         public float speed = 1f;
     }
 }

@@ -1,36 +1,22 @@
 // Stand-in for UnityEngine.AudioSource and AudioClip: playback state and position, kept without sound.
-using System;
-
 namespace UnityEngine
 {
     public class AudioClip : Object
     {
-        int m_Samples;
-        int m_Frequency;
+        float m_Length;
 
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
         {
             AudioClip clip = new AudioClip();
             clip.name = name;
-            clip.m_Samples = lengthSamples;
-            clip.m_Frequency = frequency;
+            clip.m_Length = frequency > 0 ? (float)lengthSamples / frequency : 0f;
             return clip;
-        }
-
-        public int samples
-        {
-            get { return m_Samples; }
-        }
-
-        public int frequency
-        {
-            get { return m_Frequency; }
         }
 
         // In seconds.
         public float length
         {
-            get { return m_Frequency > 0 ? (float)m_Samples / m_Frequency : 0f; }
+            get { return m_Length; }
         }
     }
 
@@ -40,8 +26,6 @@ namespace UnityEngine
         AudioClip m_Clip;
         [SerializeField]
         float m_Volume = 1f;
-        [SerializeField]
-        float m_Pitch = 1f;
         [SerializeField]
         bool m_Loop;
         bool m_Playing;
@@ -58,12 +42,6 @@ namespace UnityEngine
         {
             get { return m_Volume; }
             set { m_Volume = Mathf.Clamp01(value); }
-        }
-
-        public float pitch
-        {
-            get { return m_Pitch; }
-            set { m_Pitch = value; }
         }
 
         public bool loop
@@ -126,13 +104,13 @@ namespace UnityEngine
             {
                 return;
             }
-            m_Time += Time.unscaledDeltaTime * m_Pitch;
+            m_Time += EngineHost.Step;
             float length = ReferenceEquals(m_Clip, null) ? 0f : m_Clip.length;
             if (m_Time >= length)
             {
-                if (m_Loop && length > 0f)
+                if (m_Loop)
                 {
-                    m_Time %= length;
+                    m_Time = length > 0f ? m_Time % length : 0f;
                 }
                 else
                 {

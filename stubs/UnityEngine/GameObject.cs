@@ -91,19 +91,6 @@ namespace UnityEngine
             }
         }
 
-        // An active scene object with that name.
-        public static GameObject Find(string name)
-        {
-            foreach (GameObject go in Runtime.gameObjects)
-            {
-                if (go.name == name && !go.destroyed && !go.isAsset && go.activeInHierarchy)
-                {
-                    return go;
-                }
-            }
-            return null;
-        }
-
         public T AddComponent<T>() where T : Component
         {
             return (T)AddComponent(typeof(T));

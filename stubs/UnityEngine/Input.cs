@@ -6,33 +6,14 @@ namespace UnityEngine
     public enum KeyCode
     {
         None = 0,
-        Backspace = 8,
-        Tab = 9,
-        Return = 13,
         Escape = 27,
         Space = 32,
-        Alpha0 = 48,
         Alpha1 = 49,
         Alpha2 = 50,
         Alpha3 = 51,
-        Alpha4 = 52,
-        Alpha5 = 53,
-        Alpha6 = 54,
-        Alpha7 = 55,
-        Alpha8 = 56,
-        Alpha9 = 57,
-        Keypad0 = 256,
         Keypad1 = 257,
         Keypad2 = 258,
         Keypad3 = 259,
-        Keypad4 = 260,
-        Keypad5 = 261,
-        Keypad6 = 262,
-        Keypad7 = 263,
-        Keypad8 = 264,
-        Keypad9 = 265,
-        UpArrow = 273,
-        DownArrow = 274,
         RightArrow = 275,
         LeftArrow = 276,
         F1 = 282
@@ -51,7 +32,6 @@ namespace UnityEngine
     {
         public int fingerId { get; internal set; }
         public Vector2 position { get; internal set; }
-        public Vector2 deltaPosition { get; internal set; }
         public TouchPhase phase { get; internal set; }
     }
 
@@ -68,7 +48,6 @@ namespace UnityEngine
         {
             public int id;
             public Vector2 position;
-            public Vector2 previous;
             public int began;
             public int moved = -1;
             public int ended = -1;
@@ -115,7 +94,7 @@ namespace UnityEngine
             {
                 if (down)
                 {
-                    s_Fingers.Add(new Finger { id = fingerId, position = position, previous = position, began = Next });
+                    s_Fingers.Add(new Finger { id = fingerId, position = position, began = Next });
                 }
             }
             else if (!down)
@@ -125,7 +104,6 @@ namespace UnityEngine
             }
             else if (position != finger.position)
             {
-                finger.previous = finger.position;
                 finger.position = position;
                 finger.moved = Next;
             }
@@ -185,22 +163,10 @@ namespace UnityEngine
             return s_Mouse[button].upFrame == Time.frameCount;
         }
 
-        public static bool GetKey(KeyCode key)
-        {
-            Press press;
-            return s_Keys.TryGetValue(key, out press) && press.held;
-        }
-
         public static bool GetKeyDown(KeyCode key)
         {
             Press press;
             return s_Keys.TryGetValue(key, out press) && press.downFrame == Time.frameCount;
-        }
-
-        public static bool GetKeyUp(KeyCode key)
-        {
-            Press press;
-            return s_Keys.TryGetValue(key, out press) && press.upFrame == Time.frameCount;
         }
 
         // While any key or mouse button is held.
@@ -229,8 +195,7 @@ namespace UnityEngine
             Finger finger = s_Fingers.FindAll(f => f.began <= Time.frameCount)[index];
             int frame = Time.frameCount;
             TouchPhase phase = finger.ended == frame ? TouchPhase.Ended : finger.began == frame ? TouchPhase.Began : finger.moved == frame ? TouchPhase.Moved : TouchPhase.Stationary;
-            Vector2 delta = finger.moved == frame ? finger.position - finger.previous : Vector2.zero;
-            return new Touch { fingerId = finger.id, position = finger.position, deltaPosition = delta, phase = phase };
+            return new Touch { fingerId = finger.id, position = finger.position, phase = phase };
         }
     }
 }

@@ -19,12 +19,7 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(string methodName)
         {
-            return StartCoroutine(methodName, null);
-        }
-
-        public Coroutine StartCoroutine(string methodName, object value)
-        {
-            IEnumerator routine = Messages.Invoke(this, methodName, value, value != null) as IEnumerator;
+            IEnumerator routine = Messages.Invoke(this, methodName, null, false) as IEnumerator;
             if (routine == null)
             {
                 Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
@@ -39,16 +34,6 @@ namespace UnityEngine
             Runtime.StopCoroutines(this, co => co.methodName == methodName);
         }
 
-        public void StopCoroutine(IEnumerator routine)
-        {
-            Runtime.StopCoroutines(this, co => co.routine == routine);
-        }
-
-        public void StopCoroutine(Coroutine routine)
-        {
-            Runtime.StopCoroutines(this, co => co == routine);
-        }
-
         public void StopAllCoroutines()
         {
             Runtime.StopCoroutines(this, co => true);
@@ -57,27 +42,7 @@ namespace UnityEngine
         // Calls the method (by name, no parameter) after that many seconds of scaled time.
         public void Invoke(string methodName, float time)
         {
-            Runtime.AddInvoke(this, methodName, time, 0f);
-        }
-
-        public void InvokeRepeating(string methodName, float time, float repeatRate)
-        {
-            Runtime.AddInvoke(this, methodName, time, repeatRate);
-        }
-
-        public void CancelInvoke()
-        {
-            Runtime.CancelInvokes(this, null);
-        }
-
-        public void CancelInvoke(string methodName)
-        {
-            Runtime.CancelInvokes(this, methodName);
-        }
-
-        public bool IsInvoking(string methodName)
-        {
-            return Runtime.IsInvoking(this, methodName);
+            Runtime.AddInvoke(this, methodName, time);
         }
 
         // Awake once when first active, OnEnable/OnDisable as it becomes active and enabled or stops being so;

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Object: a named engine object that equals null once destroyed; Instantiate, Destroy, Find.
+// Stand-in for UnityEngine.Object: a named engine object that equals null once destroyed; Instantiate, Destroy, FindObjectOfType.
 using System;
 using System.Collections.Generic;
 
@@ -17,7 +17,8 @@ namespace UnityEngine
             set { m_Name = value; }
         }
 
-        public int GetInstanceID()
+        // In creation order of first use.
+        internal int InstanceId()
         {
             if (m_Id == 0)
             {

@@ -1,5 +1,4 @@
-// Stand-in for UnityEngine.ParticleSystem: play state and time, without particles to draw; it has particles
-// while it plays (a non-looping one only within its duration).
+// Stand-in for UnityEngine.ParticleSystem: play state and time; particles exist while it plays (non-looping: within its duration).
 namespace UnityEngine
 {
     public class ParticleSystem : Component

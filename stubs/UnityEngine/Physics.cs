@@ -1,5 +1,4 @@
-// Stand-in for Unity's physics, minimal: rigidbodies under gravity, box colliders as axis-aligned boxes, sphere colliders,
-// trigger and collision messages, raycasts with layer masks.
+// Stand-in for Unity's physics, minimal: rigidbodies, box (axis-aligned) and sphere colliders, contact messages, raycasts.
 using System;
 using System.Collections.Generic;
 
@@ -8,32 +7,12 @@ namespace UnityEngine
     public enum ForceMode
     {
         Force = 0,
-        Impulse = 1,
-        VelocityChange = 2,
-        Acceleration = 5
+        Impulse = 1
     }
 
     public struct LayerMask
     {
         static readonly string[] s_Names = new string[32];
-
-        int m_Mask;
-
-        public int value
-        {
-            get { return m_Mask; }
-            set { m_Mask = value; }
-        }
-
-        public static implicit operator int(LayerMask mask)
-        {
-            return mask.m_Mask;
-        }
-
-        public static implicit operator LayerMask(int mask)
-        {
-            return new LayerMask { m_Mask = mask };
-        }
 
         // Layers the host registered (and Unity's built-in ones); unknown names are left out.
         public static int GetMask(params string[] layerNames)
@@ -50,14 +29,10 @@ namespace UnityEngine
             return mask;
         }
 
+        // -1 when no layer has that name.
         public static int NameToLayer(string layerName)
         {
             return Array.IndexOf(s_Names, layerName);
-        }
-
-        public static string LayerToName(int layer)
-        {
-            return s_Names[layer] ?? "";
         }
 
         internal static void Register(int index, string name)
@@ -87,16 +62,6 @@ namespace UnityEngine
         public Vector3 normal { get; internal set; }
         public float distance { get; internal set; }
         public Collider collider { get; internal set; }
-
-        public Transform transform
-        {
-            get { return collider.transform; }
-        }
-
-        public Rigidbody rigidbody
-        {
-            get { return collider.attachedRigidbody; }
-        }
     }
 
     public struct ContactPoint
@@ -104,8 +69,6 @@ namespace UnityEngine
         public Vector3 point { get; internal set; }
         // Points toward the (moving) rigidbody.
         public Vector3 normal { get; internal set; }
-        public Collider thisCollider { get; internal set; }
-        public Collider otherCollider { get; internal set; }
     }
 
     // What a collision message gets: the other collider and the contacts.
@@ -113,27 +76,10 @@ namespace UnityEngine
     {
         public Collider collider { get; internal set; }
         public ContactPoint[] contacts { get; internal set; }
-
-        public GameObject gameObject
-        {
-            get { return collider.gameObject; }
-        }
-
-        public Transform transform
-        {
-            get { return collider.transform; }
-        }
-
-        public Rigidbody rigidbody
-        {
-            get { return collider.attachedRigidbody; }
-        }
     }
 
     public class Rigidbody : Component
     {
-        [SerializeField]
-        float m_Mass = 1f;
         [SerializeField]
         bool m_UseGravity = true;
         [SerializeField]
@@ -146,12 +92,6 @@ namespace UnityEngine
         {
             get { return m_Velocity; }
             set { m_Velocity = value; }
-        }
-
-        public float mass
-        {
-            get { return m_Mass; }
-            set { m_Mass = value; }
         }
 
         public bool useGravity
@@ -167,23 +107,16 @@ namespace UnityEngine
             set { m_IsKinematic = value; }
         }
 
-        // Applied at the next physics step.
+        // Applied at the next physics step, to a mass of 1.
         public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
         {
-            switch (mode)
+            if (mode == ForceMode.Impulse)
             {
-                case ForceMode.Force:
-                    m_Force += force;
-                    break;
-                case ForceMode.Acceleration:
-                    m_Force += force * m_Mass;
-                    break;
-                case ForceMode.Impulse:
-                    m_VelocityChange += force / m_Mass;
-                    break;
-                default:
-                    m_VelocityChange += force;
-                    break;
+                m_VelocityChange += force;
+            }
+            else
+            {
+                m_Force += force;
             }
         }
 
@@ -191,7 +124,7 @@ namespace UnityEngine
         {
             if (!m_IsKinematic)
             {
-                m_Velocity += m_VelocityChange + m_Force * (dt / m_Mass) + (m_UseGravity ? Physics.gravity * dt : Vector3.zero);
+                m_Velocity += m_VelocityChange + m_Force * dt + (m_UseGravity ? Physics.gravity * dt : Vector3.zero);
                 transform.position += m_Velocity * dt;
             }
             m_Force = m_VelocityChange = Vector3.zero;
@@ -207,7 +140,7 @@ namespace UnityEngine
         public float radius;
     }
 
-    public class Collider : Component
+    public abstract class Collider : Component
     {
         [SerializeField]
         bool m_Disabled;
@@ -227,7 +160,7 @@ namespace UnityEngine
         }
 
         // The rigidbody on this object or the nearest parent.
-        public Rigidbody attachedRigidbody
+        internal Rigidbody attachedRigidbody
         {
             get
             {
@@ -252,10 +185,7 @@ namespace UnityEngine
             }
         }
 
-        internal virtual Shape GetShape()
-        {
-            return new Shape { center = transform.position, extents = Vector3.zero };
-        }
+        internal abstract Shape GetShape();
     }
 
     public class BoxCollider : Collider
@@ -321,9 +251,8 @@ namespace UnityEngine
 
     public static class Physics
     {
-        public const int IgnoreRaycastLayer = 1 << 2;
-        public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
-        public const int AllLayers = ~0;
+        // All but the Ignore Raycast layer.
+        public const int DefaultRaycastLayers = ~(1 << 2);
 
         sealed class Contact
         {
@@ -351,11 +280,6 @@ namespace UnityEngine
 
         // ------------------------------ Raycasts ---------------------------------
 
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
-        {
-            return RaycastAll(origin, direction, maxDistance, layerMask).Length > 0;
-        }
-
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
         {
             RaycastHit[] hits = RaycastAll(origin, direction, maxDistance, layerMask);
@@ -363,19 +287,9 @@ namespace UnityEngine
             return hits.Length > 0;
         }
 
-        public static bool Raycast(Ray ray, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
-        {
-            return Raycast(ray.origin, ray.direction, maxDistance, layerMask);
-        }
-
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
         {
             return Raycast(ray.origin, ray.direction, out hitInfo, maxDistance, layerMask);
-        }
-
-        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
-        {
-            return RaycastAll(ray.origin, ray.direction, maxDistance, layerMask);
         }
 
         // Every enabled collider (triggers too) the ray enters within the distance, nearest first; a collider
@@ -474,7 +388,7 @@ namespace UnityEngine
                 {
                     Collider b = colliders[j];
                     Rigidbody rb = bodies[j];
-                    if (ReferenceEquals(ra, rb) || (!ReferenceEquals(rb, null) && b.GetInstanceID() < a.GetInstanceID()))
+                    if (ReferenceEquals(ra, rb) || (!ReferenceEquals(rb, null) && b.InstanceId() < a.InstanceId()))
                     {
                         continue;
                     }
@@ -521,7 +435,7 @@ namespace UnityEngine
 
         static long Key(Collider a, Collider b)
         {
-            long x = a.GetInstanceID(), y = b.GetInstanceID();
+            long x = a.InstanceId(), y = b.InstanceId();
             return x < y ? (x << 32) | y : (y << 32) | x;
         }
 
@@ -549,14 +463,9 @@ namespace UnityEngine
                 Send(c.b, "OnTrigger" + phase, c.a);
                 return;
             }
-            Send(c.a, "OnCollision" + phase, MakeCollision(c.a, c.b, c));
-            Send(c.b, "OnCollision" + phase, MakeCollision(c.b, c.a, c));
-        }
-
-        static Collision MakeCollision(Collider self, Collider other, Contact c)
-        {
-            ContactPoint contact = new ContactPoint { point = c.point, normal = c.normal, thisCollider = self, otherCollider = other };
-            return new Collision { collider = other, contacts = new[] { contact } };
+            ContactPoint[] contacts = { new ContactPoint { point = c.point, normal = c.normal } };
+            Send(c.a, "OnCollision" + phase, new Collision { collider = c.b, contacts = contacts });
+            Send(c.b, "OnCollision" + phase, new Collision { collider = c.a, contacts = contacts });
         }
 
         static void Send(Collider self, string message, object arg)

@@ -1,5 +1,4 @@
-// Stand-in for Unity's rendering objects (nothing is drawn): Renderer, MeshRenderer, Material, Shader, MeshFilter, Mesh,
-// CombineInstance, Texture.
+// Stand-in for Unity's rendering objects, nothing drawn: Renderer, Material, Shader, Texture, MeshFilter, Mesh, CombineInstance.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -24,16 +23,9 @@ namespace UnityEngine
             m_Shader = shader;
         }
 
-        public Material(Material source)
-        {
-            m_Shader = source.m_Shader;
-            name = source.name;
-        }
-
         public Shader shader
         {
             get { return m_Shader; }
-            set { m_Shader = value; }
         }
     }
 
@@ -59,7 +51,6 @@ namespace UnityEngine
         bool m_CastShadows = true;
         [SerializeField]
         Material[] m_Materials = new Material[0];
-        bool m_Instanced;
 
         public bool enabled
         {
@@ -79,33 +70,6 @@ namespace UnityEngine
             get { return (Material[])m_Materials.Clone(); }
             set { m_Materials = (Material[])value.Clone(); }
         }
-
-        public Material sharedMaterial
-        {
-            get { return m_Materials.Length > 0 ? m_Materials[0] : null; }
-            set { m_Materials = new[] { value }; }
-        }
-
-        // This renderer's own copy of its first material, made on first use.
-        public Material material
-        {
-            get
-            {
-                if (!m_Instanced && m_Materials.Length > 0 && !ReferenceEquals(m_Materials[0], null))
-                {
-                    Material copy = new Material(m_Materials[0]);
-                    copy.name = m_Materials[0].name + " (Instance)";
-                    m_Materials[0] = copy;
-                    m_Instanced = true;
-                }
-                return sharedMaterial;
-            }
-            set
-            {
-                sharedMaterial = value;
-                m_Instanced = true;
-            }
-        }
     }
 
     public class MeshRenderer : Renderer
@@ -116,38 +80,17 @@ namespace UnityEngine
     {
         [SerializeField]
         Mesh m_Mesh;
-        bool m_Owned;
 
         public Mesh sharedMesh
         {
             get { return m_Mesh; }
             set { m_Mesh = value; }
         }
-
-        // This filter's own copy of its mesh, made on first use.
-        public Mesh mesh
-        {
-            get
-            {
-                if (!m_Owned)
-                {
-                    m_Mesh = ReferenceEquals(m_Mesh, null) ? new Mesh() : (Mesh)Instantiate(m_Mesh);
-                    m_Owned = true;
-                }
-                return m_Mesh;
-            }
-            set
-            {
-                m_Mesh = value;
-                m_Owned = true;
-            }
-        }
     }
 
     public struct CombineInstance
     {
         public Mesh mesh { get; set; }
-        public int subMeshIndex { get; set; }
         public Matrix4x4 transform { get; set; }
     }
 
@@ -171,19 +114,8 @@ namespace UnityEngine
             set { m_Triangles = (int[])value.Clone(); }
         }
 
-        public int vertexCount
-        {
-            get { return m_Vertices.Length; }
-        }
-
-        public void Clear()
-        {
-            m_Vertices = new Vector3[0];
-            m_Triangles = new int[0];
-        }
-
         // Joins the meshes: their vertices moved by each instance's matrix, their triangles renumbered after them.
-        public void CombineMeshes(CombineInstance[] combine, bool mergeSubMeshes = true, bool useMatrices = true)
+        public void CombineMeshes(CombineInstance[] combine)
         {
             List<Vector3> vertices = new List<Vector3>();
             List<int> triangles = new List<int>();
@@ -196,7 +128,7 @@ namespace UnityEngine
                 int offset = vertices.Count;
                 foreach (Vector3 v in instance.mesh.m_Vertices)
                 {
-                    vertices.Add(useMatrices ? instance.transform.MultiplyPoint3x4(v) : v);
+                    vertices.Add(instance.transform.MultiplyPoint3x4(v));
                 }
                 foreach (int index in instance.mesh.m_Triangles)
                 {

@@ -12,7 +12,6 @@ namespace UnityEngine
             public MonoBehaviour owner;
             public string method;
             public double due;
-            public float repeatRate;
             public long order;
             public bool cancelled;
         }
@@ -274,7 +273,7 @@ namespace UnityEngine
                         Messages.Call(mb, "OnDestroy");
                     }
                     StopCoroutines(mb, co => true);
-                    CancelInvokes(mb, null);
+                    s_Invokes.ForEach(inv => inv.cancelled |= ReferenceEquals(inv.owner, mb));
                 }
                 c.destroyed = true;
             }
@@ -410,25 +409,9 @@ namespace UnityEngine
 
         // ------------------------------ Invoke ---------------------------------
 
-        internal static void AddInvoke(MonoBehaviour owner, string method, float time, float repeatRate)
+        internal static void AddInvoke(MonoBehaviour owner, string method, float time)
         {
-            s_Invokes.Add(new Invocation { owner = owner, method = method, due = Time.s_Time + time, repeatRate = repeatRate, order = ++s_InvokeOrder });
-        }
-
-        internal static void CancelInvokes(MonoBehaviour owner, string method)
-        {
-            foreach (Invocation inv in s_Invokes)
-            {
-                if (ReferenceEquals(inv.owner, owner) && (method == null || inv.method == method))
-                {
-                    inv.cancelled = true;
-                }
-            }
-        }
-
-        internal static bool IsInvoking(MonoBehaviour owner, string method)
-        {
-            return s_Invokes.Exists(inv => !inv.cancelled && ReferenceEquals(inv.owner, owner) && inv.method == method);
+            s_Invokes.Add(new Invocation { owner = owner, method = method, due = Time.s_Time + time, order = ++s_InvokeOrder });
         }
 
         // Due ones in time order; invokes added meanwhile wait for the next frame.
@@ -449,19 +432,8 @@ namespace UnityEngine
                 {
                     return;
                 }
-                if (next.repeatRate > 0f)
-                {
-                    next.due += next.repeatRate;
-                }
-                else
-                {
-                    next.cancelled = true;
-                }
-                if (next.owner.destroyed)
-                {
-                    next.cancelled = true;
-                }
-                else if (!Messages.Call(next.owner, next.method))
+                next.cancelled = true;
+                if (!next.owner.destroyed && !Messages.Call(next.owner, next.method))
                 {
                     Debug.LogError("Trying to Invoke method: " + next.owner.GetType().Name + "." + next.method + " couldn't be called.");
                 }
@@ -470,35 +442,35 @@ namespace UnityEngine
 
         // ------------------------------ Scenes ---------------------------------
 
-        internal static AsyncOperation QueueLoad(string name, int frames)
+        internal static AsyncOperation QueueLoad(string name)
         {
             if (!scenes.ContainsKey(name))
             {
                 Debug.LogError("Level '" + name + "' couldn't be loaded because it has not been registered.");
                 return null;
             }
-            AsyncOperation op = new AsyncOperation(name, frames);
+            AsyncOperation op = new AsyncOperation(name);
             s_Loads.Add(op);
             return op;
         }
 
-        // At the end of each frame: the first load goes on up to 0.9, then activates once allowed.
+        // At the end of each frame: the first load goes on up to 0.9 over a few frames, then activates once allowed.
         static void StepLoads()
         {
+            const int loadFrames = 3;
             if (s_Loads.Count == 0)
             {
                 return;
             }
             AsyncOperation op = s_Loads[0];
-            if (op.framesDone < op.frames)
+            if (op.framesDone < loadFrames)
             {
                 op.framesDone++;
-                op.progress = op.framesDone == op.frames ? 0.9f : 0.9f * op.framesDone / op.frames;
+                op.progress = op.framesDone == loadFrames ? 0.9f : 0.9f * op.framesDone / loadFrames;
                 return;
             }
             if (!op.allowSceneActivation)
             {
-                op.progress = 0.9f;
                 return;
             }
             s_Loads.RemoveAt(0);

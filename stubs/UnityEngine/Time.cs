@@ -25,21 +25,6 @@ namespace UnityEngine
             get { return (float)(s_InFixed ? s_FixedTime : s_Time); }
         }
 
-        public static float fixedTime
-        {
-            get { return (float)s_FixedTime; }
-        }
-
-        public static float unscaledDeltaTime
-        {
-            get { return EngineHost.Step; }
-        }
-
-        public static float unscaledTime
-        {
-            get { return (float)s_Unscaled; }
-        }
-
         public static float realtimeSinceStartup
         {
             get { return (float)s_Unscaled; }
@@ -50,7 +35,7 @@ namespace UnityEngine
             get { return s_Smooth; }
         }
 
-        public static int frameCount
+        internal static int frameCount
         {
             get { return s_FrameCount; }
         }

@@ -52,14 +52,8 @@ namespace UnityEngine
             set { rotation = Quaternion.Euler(value); }
         }
 
-        public Vector3 localEulerAngles
-        {
-            get { return m_LocalRotation.eulerAngles; }
-            set { m_LocalRotation = Quaternion.Euler(value); }
-        }
-
         // Scale in the world, rotations of the parents left aside.
-        public Vector3 lossyScale
+        internal Vector3 lossyScale
         {
             get { return ReferenceEquals(parentRaw, null) ? m_LocalScale : Vector3.Scale(parentRaw.lossyScale, m_LocalScale); }
         }
@@ -93,27 +87,22 @@ namespace UnityEngine
             get { return localToWorldMatrix.inverse; }
         }
 
-        public Vector3 TransformPoint(Vector3 point)
+        internal Vector3 TransformPoint(Vector3 point)
         {
             Vector3 p = m_LocalPosition + m_LocalRotation * Vector3.Scale(m_LocalScale, point);
             return ReferenceEquals(parentRaw, null) ? p : parentRaw.TransformPoint(p);
         }
 
-        public Vector3 InverseTransformPoint(Vector3 point)
+        internal Vector3 InverseTransformPoint(Vector3 point)
         {
             Vector3 p = ReferenceEquals(parentRaw, null) ? point : parentRaw.InverseTransformPoint(point);
             return Divide(Quaternion.Inverse(m_LocalRotation) * (p - m_LocalPosition), m_LocalScale, Vector3.zero);
         }
 
-        public Vector3 TransformDirection(Vector3 direction)
-        {
-            return rotation * direction;
-        }
-
         // In the object's own space.
         public void Translate(Vector3 translation)
         {
-            position += TransformDirection(translation);
+            position += rotation * translation;
         }
 
         // Euler angles in the object's own space.
@@ -137,19 +126,14 @@ namespace UnityEngine
             }
         }
 
+        // Setting it keeps the world position, rotation and scale; under a prefab the object becomes part of it.
         public Transform parent
         {
             get { return parentRaw; }
-            set { SetParent(value, true); }
+            set { Reparent(value); }
         }
 
-        public void SetParent(Transform parent)
-        {
-            SetParent(parent, true);
-        }
-
-        // Keeping the world position, rotation and scale unless asked not to; under a prefab the object becomes part of it.
-        public void SetParent(Transform parent, bool worldPositionStays)
+        void Reparent(Transform parent)
         {
             if (ReferenceEquals(parent, parentRaw))
             {
@@ -166,12 +150,9 @@ namespace UnityEngine
             Quaternion worldRotation = rotation;
             Detach();
             SetParentRaw(parent);
-            if (worldPositionStays)
-            {
-                position = worldPosition;
-                rotation = worldRotation;
-                m_LocalScale = ReferenceEquals(parent, null) ? worldScale : Divide(worldScale, parent.lossyScale, m_LocalScale);
-            }
+            position = worldPosition;
+            rotation = worldRotation;
+            m_LocalScale = ReferenceEquals(parent, null) ? worldScale : Divide(worldScale, parent.lossyScale, m_LocalScale);
             if (!ReferenceEquals(parent, null) && parent.gameObject.isAsset && !gameObject.isAsset)
             {
                 Runtime.MakeAsset(gameObject);
@@ -204,7 +185,7 @@ namespace UnityEngine
             m_LocalScale = localScale;
         }
 
-        public Transform root
+        internal Transform root
         {
             get { return ReferenceEquals(parentRaw, null) ? this : parentRaw.root; }
         }
