@@ -28,6 +28,11 @@ public static partial class Scenes
         a.Fx = ScriptableObject.CreateInstance<DodoFXParameters>();
         FillAssets(a.Fx, false);
         a.Fx.Dodo_TopGunPosition = new Vector3(0.5f, 0.5f, 0f);
+        // The one-shot effects the scripts leave behind carry their self-destroy script on the prefab.
+        foreach (GameObject fx in new[] { a.Fx.Item_Sparkle, a.Fx.FeatherPick, a.Fx.Projectile_Hit })
+        {
+            fx.AddComponent<JD_SelfDestroyParticle>();
+        }
         a.Sounds = ScriptableObject.CreateInstance<DodoSoundParameters>();
         FillAssets(a.Sounds, true);
         a.Sounds.Music.MusicTransitionTime = 0.5f;
@@ -100,7 +105,7 @@ public static partial class Scenes
         e._MolePrefab = Enemy<MoleBehaviour>("Mole");
         MoleBehaviour mole = e._MolePrefab.GetComponent<MoleBehaviour>();
         mole._MoleHand = Node("Hand", e._MolePrefab).transform;
-        mole._MoleHand.localPosition = new Vector3(0.3f, 0.8f, 0f);
+        mole._MoleHand.localPosition = new Vector3(0.3f, 0.5f, 0f);
         mole._Render.AddComponent<MoleAnimEventCatcher>()._MoleBvh = mole;
         mole._Render.GetComponent<Animator>().AddClipEvent("Shoot", 0.3f, "LaunchProjectile");
         foreach (GameObject bee in new[] { e._BeesPrefab, e._TurnBeesPrefab })
@@ -126,6 +131,7 @@ public static partial class Scenes
             _BlackAntPrefab = Ant<BlackAntBehaviour>("BlackAnt"), _RedAntPrefab = Ant<RedAntBehaviour>("RedAnt"),
         };
         e._AnteaterParam._RedAntPrefab.GetComponent<RedAntBehaviour>().ExplosionFX = Fx("AntExplosion");
+        e._AnteaterParam._RedAntPrefab.GetComponent<RedAntBehaviour>().ExplosionFX.AddComponent<JD_SelfDestroyParticle>();
         e._MoleParam = new DodoEnemyParameters.DodoMoleParameters { _iLife = 1, _fSpeedFactor = 1f, _fScaleFactor = 1f, _ProjectilePrefab = Projectile<HedgehogSpike>("MoleSpike", 0.25f) };
         e._DefaultHedgehogParam = new DodoEnemyParameters.DodoDefaultHedgehogParameters();
         e._DefaultBeesParam = new DodoEnemyParameters.DodoDefaultBeesParameters();
@@ -156,8 +162,8 @@ public static partial class Scenes
             {
                 string name = field.Name;
                 int clips = name == "Countdown" ? 3 : name == "GemSound" ? 5 : name == "GoldGemSound" ? 3 : 1;
-                bool loop = name.StartsWith("Music") || name.EndsWith("Loop") || name == "Idle" || name == "Roll" || name == "Stunned";
-                field.SetValue(asset, sounds ? Sound(name, clips, loop) : Fx(name, name.StartsWith("Dodo_Run") || name.EndsWith("Aura") || name == "Dodo_TopGun"));
+                bool loop = name.StartsWith("Music") || name.EndsWith("Loop") || name == "Idle" || name == "Projectile" || name == "Roll" || name == "Stunned";
+                field.SetValue(asset, sounds ? Sound(name, clips, loop) : Fx(name, name.StartsWith("Dodo_Run") || name.EndsWith("Aura") || name == "Dodo_TopGun" || name == "Dodo_BoosterEgg"));
             }
             else if (field.FieldType == typeof(GameObject[]))
             {
@@ -234,6 +240,14 @@ public static partial class Scenes
         WatchShown(PopupPause.Instance.m_popup);
 
         GameObject ground = Box(null, "Ground", "DODO_COL_GROUND", new Vector3(0f, -0.5f, 0f), new Vector3(40f, 1f, 200f), false);
+        // The dodo's feet (their own layer) touch only the ground (its layer).
+        EngineHost.RegisterLayer(9, "Ground");
+        EngineHost.RegisterLayer(10, "DodoFeet");
+        ground.layer = 9;
+        for (int layer = 0; layer < 32; ++layer)
+        {
+            Physics.IgnoreLayerCollision(10, layer, layer != 9);
+        }
 
         DodoGameManager manager = Node<DodoGameManager>("GameManager", null);
         manager.gameObject.AddComponent<InGameDebugLog>();
@@ -294,6 +308,11 @@ public static partial class Scenes
         sphere.radius = 0.5f;
         sphere.center = new Vector3(0f, 0.5f, 0f);
         dodo.AddComponent<Rigidbody>();
+        // The feet keep the dodo on the ground while its terrain collider is off (invincibility, god mode).
+        SphereCollider feet = Node<SphereCollider>("Feet", dodo);
+        feet.radius = 0.25f;
+        feet.center = new Vector3(0f, 0.25f, 0f);
+        feet.gameObject.layer = 10;
         DodoGameplayBehaviour player = dodo.AddComponent<DodoGameplayBehaviour>();
         player._PlayerController = dodo.AddComponent<DodoPlayerController>();
         player._PlayerController._TerrainCollider = sphere;
@@ -359,18 +378,13 @@ public static partial class Scenes
         hud._HUDPanel = Node("HUDPanel", root);
         hud._EggLabel = Label("Eggs", hud._HUDPanel);
         hud._DistanceLabel = Label("Distance", hud._HUDPanel);
-        hud._FeatherSprites = new UISprite[3];
-        for (int i = 0; i < 3; ++i)
-        {
-            hud._FeatherSprites[i] = Node<UISprite>("FeatherSprite" + i, hud._HUDPanel);
-            Tween(hud._FeatherSprites[i].gameObject, Vector3.zero, Vector3.one, 0.2f).enabled = false;
-        }
+        hud._FeatherSprites = Sprites("FeatherSprite", hud._HUDPanel);
         hud._GoldFeatherSprite = Node<UISprite>("GoldFeatherSprite", hud._HUDPanel);
-        hud._LifeSprites = new UISprite[3];
-        for (int i = 0; i < 3; ++i)
+        hud._LifeSprites = Sprites("LifeSprite", hud._HUDPanel);
+        foreach (UISprite life in hud._LifeSprites)
         {
-            hud._LifeSprites[i] = Node<UISprite>("LifeSprite" + i, hud._HUDPanel);
-            Tween(hud._LifeSprites[i].gameObject, Vector3.zero, Vector3.one, 0.2f).enabled = false;
+            // A life appears by its tween from nothing.
+            life.transform.localScale = Vector3.zero;
         }
         hud._LifeBackground = Node<UISprite>("LifeBackground", hud._HUDPanel);
         WatchShown(hud._HUDPanel);
@@ -426,6 +440,18 @@ public static partial class Scenes
             return count.ToString();
         });
         return hud;
+    }
+
+    // Three HUD sprites that scale in and out with their tween.
+    private static UISprite[] Sprites(string name, GameObject parent)
+    {
+        UISprite[] sprites = new UISprite[3];
+        for (int i = 0; i < 3; ++i)
+        {
+            sprites[i] = Node<UISprite>(name + i, parent);
+            Tween(sprites[i].gameObject, Vector3.zero, Vector3.one, 0.2f).enabled = false;
+        }
+        return sprites;
     }
 
     // Sprites shown on screen: active and scaled up by their tween.

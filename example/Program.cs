@@ -11,6 +11,8 @@ public static class Program
 {
     public static int Main(string[] args)
     {
+        // The host's pop-ups (shop, revive offer, other app) say what they show in the log.
+        EngineHost.LogEnabled = true;
         ExampleHost host = new ExampleHost(Console.Out);
         host.Start(args.Length > 0 ? args[0] : "DodoMenu");
         string line;

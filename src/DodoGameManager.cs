@@ -1204,7 +1204,7 @@ public class DodoGameManager : DodoGameScript, InGameTweaker.Listener
         _pauseState = true;
         PopupBooster.ShowBooster(a_typeBooster,
             new EventDelegate(() => OnAchatBooster(a_typeBooster)),
-            new EventDelegate(UnpauseAllElements));
+            new EventDelegate(() => OnAchatBooster(null)));
     }
 
     private void OnAchatBooster(string a_typeBooster)

@@ -317,6 +317,7 @@ public class DodoSoundBehaviour : DodoGameScript
 	//========================================
 	public void ChangeToMexicoMusic()
 	{
+		RestoreFadingMusic();
 		// The new tracks are started at the normal track's position so the switch lands on the
 		// same beat.
 		float time = _Music.GetCurrentAudioSource().time;
@@ -344,6 +345,7 @@ public class DodoSoundBehaviour : DodoGameScript
 	
 	public void ChangeToNormalMusic()
 	{	
+		RestoreFadingMusic();
         // With no current track, as on the first call, normal music restarts from 0 and the
         // previous _FadeOutInitialVolume is kept.
         float time = 0;
@@ -371,6 +373,17 @@ public class DodoSoundBehaviour : DodoGameScript
 		FadeOutMusic = true;
 	}
 	
+	/// <summary>
+	/// A cross-fade cut short by the next one puts its tracks back to the level they faded from.
+	/// </summary>
+	private void RestoreFadingMusic()
+	{
+		for(int i = 0; FadeOutMusic && i < _FadeOutMusic.Count; ++i)
+		{
+			_FadeOutMusic[i].GetCurrentAudioSource().volume = _FadeOutInitialVolume;
+		}
+	}
+
 	public void TurnDownMusic()
 	{
         // The duck is measured from the normal track's volume at this moment; TurnUpMusic reuses
@@ -382,6 +395,8 @@ public class DodoSoundBehaviour : DodoGameScript
 	
 	public void TurnUpMusic()
 	{
+		// A duck still running gives way, or it would end ducked.
+		_TurnDownMusic = false;
 		_TurnUpMusic = true;
 		_fadeTime = 0.0f;
 	}

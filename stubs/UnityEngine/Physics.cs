@@ -265,6 +265,7 @@ namespace UnityEngine
 
         static Vector3 s_Gravity = new Vector3(0f, -9.81f, 0f);
         static Dictionary<long, Contact> s_Contacts = new Dictionary<long, Contact>();
+        static readonly bool[,] s_IgnoredLayers = new bool[32, 32];
 
         public static Vector3 gravity
         {
@@ -276,6 +277,13 @@ namespace UnityEngine
         {
             s_Gravity = new Vector3(0f, -9.81f, 0f);
             s_Contacts.Clear();
+            Array.Clear(s_IgnoredLayers, 0, s_IgnoredLayers.Length);
+        }
+
+        // The layer collision matrix: colliders on these two layers never touch.
+        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+        {
+            s_IgnoredLayers[layer1, layer2] = s_IgnoredLayers[layer2, layer1] = ignore;
         }
 
         // ------------------------------ Raycasts ---------------------------------
@@ -388,7 +396,7 @@ namespace UnityEngine
                 {
                     Collider b = colliders[j];
                     Rigidbody rb = bodies[j];
-                    if (ReferenceEquals(ra, rb) || (!ReferenceEquals(rb, null) && b.InstanceId() < a.InstanceId()))
+                    if (ReferenceEquals(ra, rb) || (!ReferenceEquals(rb, null) && b.InstanceId() < a.InstanceId()) || s_IgnoredLayers[a.gameObject.layer, b.gameObject.layer])
                     {
                         continue;
                     }
@@ -404,12 +412,12 @@ namespace UnityEngine
                         if (aMoves)
                         {
                             PushOut(ra, n * (bMoves ? depth * 0.5f : depth));
-                            shapes[i] = a.GetShape();
+                            Refresh(colliders, bodies, shapes, ra);
                         }
                         if (bMoves)
                         {
                             PushOut(rb, -n * (aMoves ? depth * 0.5f : depth));
-                            shapes[j] = b.GetShape();
+                            Refresh(colliders, bodies, shapes, rb);
                         }
                     }
                     now[Key(a, b)] = new Contact { a = a, b = b, trigger = trigger, point = point, normal = aMoves ? n : -n };
@@ -429,6 +437,18 @@ namespace UnityEngine
                 if (!now.ContainsKey(pair.Key) && Present(pair.Value.a) && Present(pair.Value.b))
                 {
                     Dispatch(pair.Value, "Exit");
+                }
+            }
+        }
+
+        // The colliders of a body move with it.
+        static void Refresh(List<Collider> colliders, Rigidbody[] bodies, Shape[] shapes, Rigidbody body)
+        {
+            for (int k = 0; k < shapes.Length; k++)
+            {
+                if (ReferenceEquals(bodies[k], body))
+                {
+                    shapes[k] = colliders[k].GetShape();
                 }
             }
         }
