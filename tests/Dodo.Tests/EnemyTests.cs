@@ -32,6 +32,7 @@ public class EnemyTests
         float last = 0f;
         for (int i = 0; i < 60 * 90; i++)
         {
+            run.Player.Life = 3; // lives topped up so the run lasts
             run.Do("wait 0.0166");
             GameObject active = run.Blocks.CurrentBlock._ActiveWave;
             DodoEnemyWave wave = active != null ? active.GetComponent<DodoEnemyWave>() : null;
@@ -200,6 +201,29 @@ public class EnemyTests
     }
 
     [Fact]
+    public void TatouStopsAtItsSetDistanceOrAtOnceOnABlock()
+    {
+        GameRun run = new GameRun().UntilInGame();
+        DodoEnemyInterface setting = Scenes._Assets.Waves["TatouWave"].GetComponent<DodoEnemyWave>()._EnemyList[0];
+        setting._TatouStopAtDistance = true;
+        setting._TatouDistanceBeforeStop = 4f;
+        DodoEnemyWave wave = Spawn(run, "TatouWave", false);
+        Transform tatou = wave._InGameEnemyList[0].transform;
+        float along = tatou.position.z - wave.transform.position.z;
+        Assert.True(run.Until(() => run.Output.ToString().Contains("Stunned"), 5f));
+        Assert.InRange(along - tatou.position.z + wave.transform.position.z, 1f, 4f);
+        setting._TatouStopAtDistance = false;
+        tatou = Spawn(run, "TatouWave", false)._InGameEnemyList[0].transform;
+        Transform rock = new GameObject("Rock") { tag = "DODO_COL_BLOCK" }.transform;
+        rock.gameObject.AddComponent<BoxCollider>();
+        rock.parent = run.Blocks.CurrentBlock.transform;
+        rock.position = new Vector3(0f, 0.5f, 22f);
+        Assert.True(run.Until(() => tatou.position.z - rock.position.z < 1.15f, 3f));
+        run.Do("wait 0.3");
+        Assert.True(tatou.position.z - rock.position.z > 1f);
+    }
+
+    [Fact]
     public void MoleDigsOutAndShootsOnTheAnimationEvent()
     {
         GameRun run = new GameRun().UntilInGame();
@@ -236,7 +260,10 @@ public class EnemyTests
         {
             foreach (DodoEnemyBehaviour enemy in wave._InGameEnemyList.ToArray())
             {
-                enemy.ActivateElement(false);
+                if (!enemy.Activated)
+                {
+                    enemy.ActivateElement(false);
+                }
                 enemy.transform.position = run.Player.transform.position;
                 seen.Add(enemy);
             }

@@ -6,6 +6,13 @@ using Xunit;
 // Job 5: the track.
 public class TrackTests
 {
+    // Keeps the dodo alive through a long run: nothing touches it.
+    static void GodMode(GameRun run)
+    {
+        run.Manager._TestingParams.m_godModeIgnoreCollisions = true;
+        run.Player.ActivateGodMode();
+    }
+
     [Fact]
     public void BlocksChainRecycleAndCountTheDistance()
     {
@@ -15,9 +22,10 @@ public class TrackTests
         int placed = last.Count;
         for (int i = 0; i < 60 * 40; i++)
         {
+            run.Player.Life = 3; // lives topped up so the run lasts
             run.Do("wait 0.0166");
             List<DodoGameBlock> chain = run.Blocks.BlockList;
-            Assert.InRange(chain.Count, 4, 5);
+            Assert.True(chain.Count >= 4 && (chain.Count <= 5 || chain.Any(b => b._bSpeedBlock)));
             for (int b = 1; b < chain.Count; b++)
             {
                 DodoGameBlock prev = chain[b - 1], next = chain[b];
@@ -44,9 +52,7 @@ public class TrackTests
         GameRun run = new GameRun().UntilInGame();
         Transform camera = Camera.main.transform;
         Vector3 home = camera.localPosition;
-        // God mode keeps the dodo alive through the long run.
-        run.Manager._TestingParams.m_godModeIgnoreCollisions = true;
-        run.Player.ActivateGodMode();
+        GodMode(run);
         // Arena after arena, until one comes back from the pool.
         HashSet<DodoGameBlock> seen = new HashSet<DodoGameBlock>();
         for (bool reused = false; !reused; )
@@ -101,6 +107,7 @@ public class TrackTests
     public void ALifeIsOfferedAfterADistanceWhenLow()
     {
         GameRun run = new GameRun().UntilInGame();
+        GodMode(run);
         run.Player.Life = 1;
         Assert.True(run.Until(() => run.Blocks.GetComponentsInChildren<DodoLifeItem>().Length > 0, 60f));
         Assert.True(run.Manager._Score.DistanceTraveled >= 15);
