@@ -420,10 +420,9 @@ public static partial class Scenes
         hud._GameOverNotBestScoreLabel = hud._LocalizationGameOverNotNewRecord = Label("NotNewRecord", over);
         hud._GameOverValidateButton = Button("Validate", over, hud.HideEndScreen).gameObject;
         WatchShown(hud._GameOverValidateButton);
-        UIButton restart = Button("Restart", over, null);
-        restart.onClick[0] = new EventDelegate(() => manager.RestartGame(restart));
-        UIButton quit = Button("Quit", over, null);
-        quit.onClick[0] = new EventDelegate(() => manager.QuitGame(quit));
+        UIButton restart = null, quit = null;
+        restart = Button("Restart", over, () => manager.RestartGame(restart));
+        quit = Button("Quit", over, () => manager.QuitGame(quit));
         hud._LocalizationGameOverQuit = Label("QuitLabel", quit.gameObject);
         hud._GameOverNewScoreSound = Node("NewScoreSound", over).AddComponent<SoundElement>();
         hud._GameOverIncreaseScoreSound = Node("IncreaseScoreSound", over).AddComponent<SoundElement>();

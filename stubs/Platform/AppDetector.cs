@@ -1,4 +1,4 @@
-// Stand-in for the host's AppDetector: launching the other app (Djinn House) or proposing to install it.
+// Stand-in for the host's AppDetector: launching the maker's other app, or proposing to install it.
 using UnityEngine;
 
 namespace TELVOVIO.Engine
@@ -7,7 +7,7 @@ namespace TELVOVIO.Engine
     {
         public static void LaunchOrProposeInstallDjinnHouse()
         {
-            Debug.Log("AppDetector: Djinn House would be launched, or its install proposed");
+            Debug.Log("AppDetector: the other app would be launched, or its install proposed");
             Application.Quit();
         }
     }
