@@ -178,13 +178,24 @@ public static partial class Scenes
         }
     }
 
-    private static GameObject Pickup<T>(string name) where T : DodoPickableItem
+    // A prefab with a trigger sphere; moving ones carry a Rigidbody without gravity, so their triggers fire.
+    private static GameObject Body(string name, float radius, bool moving)
     {
         GameObject go = Prefab(name);
         SphereCollider sphere = go.AddComponent<SphereCollider>();
         sphere.isTrigger = true;
-        sphere.radius = 0.5f;
+        sphere.radius = radius;
         sphere.center = new Vector3(0f, 0.5f, 0f);
+        if (moving)
+        {
+            go.AddComponent<Rigidbody>().useGravity = false;
+        }
+        return go;
+    }
+
+    private static GameObject Pickup<T>(string name) where T : DodoPickableItem
+    {
+        GameObject go = Body(name, 0.5f, false);
         go.AddComponent<T>();
         _Assets.Pooled.Add(go);
         return go;
@@ -192,12 +203,7 @@ public static partial class Scenes
 
     private static GameObject Projectile<T>(string name, float radius) where T : Component
     {
-        GameObject go = Prefab(name);
-        SphereCollider sphere = go.AddComponent<SphereCollider>();
-        sphere.isTrigger = true;
-        sphere.radius = radius;
-        sphere.center = new Vector3(0f, 0.5f, 0f);
-        go.AddComponent<Rigidbody>().useGravity = false;
+        GameObject go = Body(name, radius, true);
         go.AddComponent<T>();
         return go;
     }
@@ -213,12 +219,7 @@ public static partial class Scenes
 
     private static GameObject Enemy<T>(string name) where T : DodoEnemyBehaviour
     {
-        GameObject go = Prefab(name);
-        SphereCollider sphere = go.AddComponent<SphereCollider>();
-        sphere.isTrigger = true;
-        sphere.radius = 0.6f;
-        sphere.center = new Vector3(0f, 0.5f, 0f);
-        go.AddComponent<Rigidbody>().useGravity = false;
+        GameObject go = Body(name, 0.6f, true);
         T enemy = go.AddComponent<T>();
         enemy._Render = Node("Render", go);
         enemy._Render.AddComponent<Animator>();
