@@ -285,19 +285,7 @@ public static partial class Scenes
         Watch("Tweaker", () => InGameTweaker.Instance.IsShown ? "shown" : "hidden");
         Watch("Hat", () => manager._Player.GetCurrentHat() == null ? "none" : manager._Player.GetCurrentHat().name);
         Watch("Wave", () => blocks.CurrentBlock != null && blocks.CurrentBlock._ActiveWave != null ? blocks.CurrentBlock._ActiveWave.name : "none");
-        Watch("Music", () =>
-        {
-            List<string> playing = new List<string>();
-            foreach (AudioSource source in UnityEngine.Object.FindObjectsOfType<AudioSource>())
-            {
-                if (source.isPlaying && source.loop && source.volume > 0.5f)
-                {
-                    playing.Add(source.name.Replace("(Clone)", ""));
-                }
-            }
-            playing.Sort();
-            return string.Join(", ", playing);
-        });
+        Watch("Music", () => Names<AudioSource>(source => source.isPlaying && source.loop && source.volume > 0.5f, source => source.name.Replace("(Clone)", "")));
     }
 
     private static DodoGameplayBehaviour BuildDodo(DodoGameManager manager)

@@ -56,6 +56,21 @@ public static partial class Scenes
         return EngineHost.NewPrefab(name);
     }
 
+    // The sorted names of the scene's components of type T that match, on one line.
+    private static string Names<T>(Func<T, bool> match, Func<T, string> name) where T : Component
+    {
+        List<string> names = new List<string>();
+        foreach (T component in UnityEngine.Object.FindObjectsOfType<T>())
+        {
+            if (match(component))
+            {
+                names.Add(name(component));
+            }
+        }
+        names.Sort();
+        return string.Join(", ", names);
+    }
+
     private static UILabel Label(string name, GameObject parent, string text = "")
     {
         UILabel label = Node<UILabel>(name, parent);
@@ -194,19 +209,7 @@ public static partial class Scenes
                 : scene._ParticleType == DodoTestingParticleScene.ParticleType.Burst ? (DodoTestingParticleScene.ParticleGroup)scene._BurstParticleGroup : scene._TrailParticleGroup;
             return group._ParticleIndex < 0 ? "None" : group._Particles[group._ParticleIndex].name;
         });
-        Watch("Playing", () =>
-        {
-            List<string> names = new List<string>();
-            foreach (ParticleSystem ps in UnityEngine.Object.FindObjectsOfType<ParticleSystem>())
-            {
-                if (ps.isPlaying)
-                {
-                    names.Add(ps.name + " at " + ps.transform.position);
-                }
-            }
-            names.Sort();
-            return string.Join(", ", names);
-        });
+        Watch("Playing", () => Names<ParticleSystem>(ps => ps.isPlaying, ps => ps.name + " at " + ps.transform.position));
         Watch("Dodo", () => scene._Dodo.position.ToString());
     }
 
