@@ -113,6 +113,7 @@ public static partial class Scenes
             BeeAnimEventCatcher catcher = bee.GetComponent<DodoEnemyBehaviour>()._Render.AddComponent<BeeAnimEventCatcher>();
             catcher._BeeBvh = bee.GetComponent<BeesBehaviour>();
             catcher._TurnBeeBvh = bee.GetComponent<TurnBeesBehaviour>();
+            catcher.GetComponent<Animator>().AddClipEvent("Attack", 0.1f, "Byte");
         }
         e._HedgehogParam = new DodoEnemyParameters.DodoHedgehogParameters
         {

@@ -452,10 +452,8 @@ public class DodoSoundBehaviour : DodoGameScript
 			}
 			else
 			{
-				// Elapsed time is divided by the strength, not by the duration, so the ramp moves
-				// 1/strength volume per second and may overshoot the end level before
-				// MusicTurnDownTime is reached.
-				float strength = _fadeTime / DodoGameManager.instance._SoundParams.Music.MusicTurnDownStrength;
+				// The ramp covers MusicTurnDownStrength evenly over MusicTurnDownTime.
+				float strength = _fadeTime / DodoGameManager.instance._SoundParams.Music.MusicTurnDownTime * DodoGameManager.instance._SoundParams.Music.MusicTurnDownStrength;
                 float volume = 0;
 				if(_TurnDownMusic)
 				{

@@ -3,7 +3,8 @@ using UnityEngine;
 
 namespace TELVOVIO.Engine
 {
-    // Turns touches (or, without touches, mouse button 0) into pointer events for its listeners.
+    // Turns touches (or, without touches, mouse button 0) into pointer events for its listeners,
+    // with positions measured from the top of the screen.
     public class PointerInputController : Singleton<PointerInputController>
     {
         public interface Listener
@@ -75,6 +76,7 @@ namespace TELVOVIO.Engine
 
         private void Send(PointerEvent p_event, int p_id, Vector2 p_position)
         {
+            p_position.y = Screen.height - p_position.y;
             foreach (Listener listener in _Listeners.ToArray())
             {
                 if (p_event == PointerEvent.Down)

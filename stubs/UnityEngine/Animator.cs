@@ -43,8 +43,14 @@ namespace UnityEngine
             m_Parameters[name] = value;
         }
 
+        // A bool turning true leads to its state: that name's clip plays, as on SetTrigger.
         public void SetBool(string name, bool value)
         {
+            object old;
+            if (value && !(m_Parameters.TryGetValue(name, out old) && (bool)old))
+            {
+                SetTrigger(name);
+            }
             m_Parameters[name] = value;
         }
 

@@ -1,4 +1,5 @@
-// Stand-in for Unity's immediate-mode GUI and Gizmos: nothing is drawn; controls answer what the caller passed (no click).
+// Stand-in for Unity's immediate-mode GUI and Gizmos: nothing is drawn; controls answer what the caller passed
+// (no click), but a slider follows the pointer held on it.
 namespace UnityEngine
 {
     public sealed class GUILayoutOption
@@ -21,9 +22,21 @@ namespace UnityEngine
         {
         }
 
+        // While the left button or a touch is held inside the rect (GUI rects are measured from the top of
+        // the screen), the value under the pointer's x; otherwise the value given.
         public static float HorizontalSlider(Rect position, float value, float leftValue, float rightValue)
         {
-            return value;
+            Vector2 pointer = Input.mousePosition;
+            if (Input.touchCount > 0 && Input.GetTouch(0).phase < TouchPhase.Ended)
+            {
+                pointer = Input.GetTouch(0).position;
+            }
+            else if (!Input.GetMouseButton(0))
+            {
+                return value;
+            }
+            pointer.y = Screen.height - pointer.y;
+            return position.Contains(pointer) ? Mathf.Lerp(leftValue, rightValue, (pointer.x - position.x) / position.width) : value;
         }
     }
 

@@ -99,12 +99,13 @@ public class DodoTests
         GameRun run = Run();
         // A zone from z 1 to 6: a drag is scaled by its height, 5 (72 px of 720 -> 72 / 720 * 5 * sensibility 2 = 1).
         run.Manager._GameParams._GameplayParam._PlayableZone.bottomZLimit = 1f;
-        run.Do("down 640 400", "move 712 400", "wait 1");
+        run.Do("down 640 300", "move 712 300", "wait 1");
         At(run, 1f, 1.5f);
+        // A finger going up the screen takes the dodo toward topZLimit, going down toward bottomZLimit.
         run.Do("move 1280 720", "wait 1");
-        At(run, 4f, 1f);
+        At(run, 4f, 6f);
         run.Do("move 0 0", "wait 1", "up");
-        At(run, -4f, 6f);
+        At(run, -4f, 1f);
     }
 
     [Fact]
@@ -115,7 +116,7 @@ public class DodoTests
         wall.tag = "DODO_COL_BLOCK";
         wall.size = new Vector3(1f, 1f, 10f);
         wall.transform.position = new Vector3(1.5f, 0.5f, 3f);
-        run.Do("down 640 400", "move 760 280", "wait 1", "up");
+        run.Do("down 640 400", "move 760 520", "wait 1", "up");
         At(run, 0.5f, 3.5f);
     }
 

@@ -130,6 +130,8 @@ public class EnemyTests
         Assert.True(wave._SpawnedTriggerList[0].collider.bounds.max.z > run.Player.transform.position.z);
         Assert.Equal(4, wave._InGameEnemyList.Count);
         Assert.Contains("Idle", run.Printed());
+        // An attacking bee's clip bites, with its sound.
+        Assert.True(run.Until(() => run.Manager._EnemySounds.BeeAttackBitesSound.GetCurrentAudioSource().isPlaying, 2f));
         Assert.True(run.Until(() => run.Player.Life == 2, 2f));
         Assert.True(run.Until(() => wave._InGameEnemyList.Count == 0, 6f));
         Assert.DoesNotContain("Idle", run.Printed().Split('\n').Last(l => l.StartsWith("Music:")));

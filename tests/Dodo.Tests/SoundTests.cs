@@ -65,17 +65,24 @@ public class SoundTests
     }
 
     [Fact]
-    public void IndianaLostDuringTheDuckStillRestoresTheMusic()
+    public void IndianaDucksTheMusicEvenlyAndLosingItMidDuckRestoresIt()
     {
         GameRun run = new GameRun().UntilInGame();
         AudioSource normal = Source("Music_Normal");
+        // The example's duck: down by 0.3 over 0.5 s, and back up the same way.
         run.Manager.ActivateIndianaBonus();
-        run.Do("wait 0.2");
-        Assert.True(normal.volume < 0.7f);
+        run.Do("wait 0.25");
+        Assert.Equal(0.85f, normal.volume, 2);
         run.Player.PlayerGotHit();
         Assert.False(run.Manager.IndyBonusActivated);
-        run.Do("wait 1");
+        run.Do("wait 0.25");
+        Assert.Equal(0.85f, normal.volume, 2);
+        run.Do("wait 0.3");
         Assert.Equal(1f, normal.volume);
+        // A duck left to run ends 0.3 down.
+        run.Manager.ActivateIndianaBonus();
+        run.Do("wait 0.55");
+        Assert.Equal(0.7f, normal.volume, 2);
     }
 
     [Theory]
