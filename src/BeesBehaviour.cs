@@ -390,7 +390,8 @@ public class BeesBehaviour : DodoEnemyBehaviour
 			{
 				// The parent takes over this bee's children, so the chain closes the gap, and they
 				// retarget to the parent itself.
-				_ParentBee._ChildrenBees = _ChildrenBees;
+				_ParentBee._ChildrenBees.Remove(this);
+				_ParentBee._ChildrenBees.AddRange(_ChildrenBees);
 
 				if(_ChildrenBees.Count > 0)
 				{

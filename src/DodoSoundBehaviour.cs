@@ -215,6 +215,7 @@ public class DodoSoundBehaviour : DodoGameScript
 		_Music.transform.position = this.transform.position;
 		// Only the normal track starts; the Mexico tracks wait for ChangeToMexicoMusic.
 		_Music.Play();
+		_CurrentMusic.Add(_Music);
 
 		_Music_Mexico_Percs = ((GameObject)Instantiate(DodoGameManager.instance._SoundParams.Music.Music_Mexico_Percs)).GetComponent<SoundElement>();
 		_Music_Mexico_Percs.transform.parent = musicFolder.transform;
@@ -345,9 +346,12 @@ public class DodoSoundBehaviour : DodoGameScript
 	
 	public void ChangeToNormalMusic()
 	{	
+		// Normal music already current, as at a kill outside Speedy, keeps playing as it is.
+		if(_CurrentMusic.Contains(_Music))
+			return;
 		RestoreFadingMusic();
-        // With no current track, as on the first call, normal music restarts from 0 and the
-        // previous _FadeOutInitialVolume is kept.
+        // With no current track, normal music restarts from 0 and the previous
+        // _FadeOutInitialVolume is kept.
         float time = 0;
         if(_CurrentMusic.Count > 0)
         {
@@ -360,7 +364,7 @@ public class DodoSoundBehaviour : DodoGameScript
 		_Music.GetCurrentAudioSource().time = time;
 		
 		_FadeOutMusic.Clear();
-        // Every track playing now fades out, including _Music itself if it is already current.
+        // Every track playing now fades out.
         for(int i = 0; i < _CurrentMusic.Count; ++i)
         {
             _FadeOutMusic.Add(_CurrentMusic[i]);

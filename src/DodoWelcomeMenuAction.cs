@@ -88,6 +88,9 @@ public class DodoWelcomeMenuAction : MonoBehaviour
 	
 	void LaunchGame()
 	{
+		// A second press during the fade launches nothing more.
+		if (currentPane == Pane.FADE_OUT)
+			return;
 		currentPane = Pane.FADE_OUT;
 		
 		GameObject gameObject = Instantiate(sceneTransition) as GameObject;

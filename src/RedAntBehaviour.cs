@@ -56,6 +56,6 @@ public class RedAntBehaviour : AntBehaviour {
 		}
 		//Pool itself				
 		Singleton<ObjectPool>.Instance.PoolObject(gameObject);
-		DodoGameManager.instance._EnemySounds.UnRegisterBlackAnt(transform);
+		DodoGameManager.instance._EnemySounds.UnRegisterRedAnt(transform);
 	}
 }

@@ -65,6 +65,23 @@ public class SoundTests
     }
 
     [Fact]
+    public void AKillOutsideSpeedyLeavesTheNormalMusicPlayingOnThroughARevive()
+    {
+        GameRun run = new GameRun().UntilInGame();
+        AudioSource normal = Source("Music_Normal");
+        // The example's clips last 1 s: the kill comes half-way through the track.
+        Assert.True(run.Until(() => normal.time > 0.5f, 1f));
+        run.Player.KillByCollisionHit();
+        run.Do("wait 0.2");
+        Assert.InRange(normal.time, 0.7f, 0.75f);
+        // A revive (as a paid offer would answer) plays on.
+        run.Manager.ReviveDodo();
+        run.Do("wait 1");
+        Assert.True(normal.isPlaying);
+        Assert.Equal(1f, normal.volume);
+    }
+
+    [Fact]
     public void IndianaDucksTheMusicEvenlyAndLosingItMidDuckRestoresIt()
     {
         GameRun run = new GameRun().UntilInGame();
