@@ -1,4 +1,4 @@
-// Jobs 3, 4, 6, 7 and 15 (design.md): steering, jumps, eggs, bonuses, hits and lives, in the example's DodoGame scene.
+// Steering, jumps, eggs, bonuses, hits and lives, in the example's DodoGame scene.
 using System;
 using TELVOVIO.Engine;
 using UnityEngine;

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs 8 (enemy waves), 9-14 (each enemy) and 27 (effects clean themselves up).
+// Enemy waves, each enemy, and effects that clean themselves up.
 public class EnemyTests
 {
     // Spawns a wave prefab on the current block as SpawnWave does; a frozen track keeps the enemies in view.

@@ -44,7 +44,6 @@ public class FlowTests
         }
     }
 
-    // Job 2.
     [Fact]
     public void RunStartsThroughCoverTutorialHudIntroAndCountdown()
     {
@@ -69,7 +68,6 @@ public class FlowTests
         InOrder(printed, "Tutorial: shown", "Tutorial: hidden", "HUDPanel: shown", "Lives: 2", "Countdown3: shown", "Countdown2: shown", "Countdown1: shown", "PauseButton: enabled", "Countdown1: hidden", "State: InGame");
     }
 
-    // Job 16.
     [Fact]
     public void GameOverTalliesTheScoreAndValidateHandsItOnToTheMenu()
     {
@@ -110,7 +108,6 @@ public class FlowTests
         Assert.Equal(123456, AccountManager.Instance.userAccount.bestScore);
     }
 
-    // Job 17.
     [Fact]
     public void PauseFreezesTheRunAndResumeGoesOn()
     {
@@ -163,7 +160,6 @@ public class FlowTests
         Assert.True(run.Manager.isInGame);
     }
 
-    // Job 18.
     [Fact]
     public void BoosterShopClosesUnboughtAndTheRunGoesOn()
     {
@@ -214,7 +210,6 @@ public class FlowTests
         Assert.Contains(Object.FindObjectsOfType<DodoBullet>(), b => b.name.StartsWith("WatermelonBullet"));
     }
 
-    // Job 19.
     [Fact]
     public void QuitOpensTheOtherAppAndRestartGoesBackToTheMenu()
     {
@@ -227,7 +222,6 @@ public class FlowTests
         Assert.True(run.Until(() => EngineHost.SceneName == "DodoMenu", 2f));
     }
 
-    // Job 20.
     [Fact]
     public void HelpPopUpsShowOncePerPlayer()
     {
@@ -265,7 +259,6 @@ public class FlowTests
         Assert.Contains("LivesHelpLabel: Watch your lives! Each hit costs one.", printed);
     }
 
-    // Job 21.
     [Fact]
     public void ShortHelpFillsEveryLabelFromLocalization()
     {

@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
 
-// Job 22: music cross-fades and duck, the global mute settings, the enemy sound loops.
+// Music cross-fades and duck, the global mute settings, the enemy sound loops.
 public class SoundTests
 {
     private static AudioSource Source(string name)

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Job 5: the track.
+// The track.
 public class TrackTests
 {
     // Keeps the dodo alive through a long run: nothing touches it.
