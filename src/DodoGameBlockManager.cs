@@ -143,7 +143,7 @@ public class DodoGameBlockManager : DodoGameScript
 		
 		// Calculate displacement
 		
-		float speedTransitionPower = (float)DodoGameManager.instance._GameParams._ItemParam._SpeedBonusTransitionPower;
+		float speedTransitionPower = DodoGameManager.instance._GameParams._ItemParam._SpeedBonusTransitionPower;
 		if( DodoGameManager.instance.TopGunBonusActivated )
         {
 			// A power of zero freezes the current speed for as long as the TopGun bonus lasts.
@@ -183,13 +183,13 @@ public class DodoGameBlockManager : DodoGameScript
 		
         // Capped at the level max speed before the level modifier is added, so the final speed can
         // still go over the cap. With speed 10 and modifier 0.2, the blocks move at 12.
-        float speed = Mathf.Min(Speed, (float)DodoGameManager.instance._GameParams._GameplayParam._LevelMaxSpeed);
+        float speed = Mathf.Min(Speed, DodoGameManager.instance._GameParams._GameplayParam._LevelMaxSpeed);
 		Vector3 blockMove = _CurrentBlock.GetBlockDirection() * Time.smoothDeltaTime * (speed + speed*DodoGameManager.instance.GetLevelSpeedModification());
 		
 		// Measure travelled distance < take into account the difficulty
 		if( DodoGameManager.instance.isInGame )
         {
-			_fDeltaDistance = blockMove.magnitude * (float)DodoGameManager.instance._GameParams._GameplayParam._DistanceDisplayFactor;
+			_fDeltaDistance = blockMove.magnitude * DodoGameManager.instance._GameParams._GameplayParam._DistanceDisplayFactor;
 		
             _fDistanceTraveled += _fDeltaDistance;
 			// At most one unit is scored per frame; any extra stays in the accumulator and is paid

@@ -387,16 +387,16 @@ public class DodoGameHUDManager : MonoBehaviour
 
 		// Each category starts from the running total of the earlier ones, so the total label
 		// keeps climbing across categories instead of resetting.
-		yield return StartCoroutine(DisplayScore(_GameOverEggsLabel, DodoGameManager.instance._Score.EggCounter, 0, (int)DodoGameManager.instance._GameParams._GameplayParam._PointPerEgg));
+		yield return StartCoroutine(DisplayScore(_GameOverEggsLabel, DodoGameManager.instance._Score.EggCounter, 0, DodoGameManager.instance._GameParams._GameplayParam._PointPerEgg));
 
-		total += (int)DodoGameManager.instance._GameParams._GameplayParam._PointPerEgg * DodoGameManager.instance._Score.EggCounter;
+		total += DodoGameManager.instance._GameParams._GameplayParam._PointPerEgg * DodoGameManager.instance._Score.EggCounter;
 
-		yield return StartCoroutine(DisplayScore(_GameOverDistanceLabel, (int)DodoGameManager.instance._Score.DistanceTraveled, total, (int)DodoGameManager.instance._GameParams._GameplayParam._PointPerMeter));
+		yield return StartCoroutine(DisplayScore(_GameOverDistanceLabel, (int)DodoGameManager.instance._Score.DistanceTraveled, total, DodoGameManager.instance._GameParams._GameplayParam._PointPerMeter));
 
-		total += (int)DodoGameManager.instance._GameParams._GameplayParam._PointPerMeter * (int)DodoGameManager.instance._Score.DistanceTraveled;
+		total += DodoGameManager.instance._GameParams._GameplayParam._PointPerMeter * (int)DodoGameManager.instance._Score.DistanceTraveled;
 
 		// Enemies is the last category, so the running total is no longer needed after it.
-		yield return StartCoroutine(DisplayScore(_GameOverEnemiesKilledLabel, DodoGameManager.instance._Score.EnemiesKilled, total, (int)DodoGameManager.instance._GameParams._GameplayParam._PointPerEnemyKilled));
+		yield return StartCoroutine(DisplayScore(_GameOverEnemiesKilledLabel, DodoGameManager.instance._Score.EnemiesKilled, total, DodoGameManager.instance._GameParams._GameplayParam._PointPerEnemyKilled));
 
 		yield return new WaitForSeconds( 0.5f );
 
@@ -492,7 +492,7 @@ public class DodoGameHUDManager : MonoBehaviour
 	protected void OnInitWarningSign()
 	{
 		GameObject _prefab = DodoGameManager.instance._GameParams._GUIParam._WarningSignPrefab;
-		int _count = (int)DodoGameManager.instance._GameParams._GUIParam._WarningSignCount;
+		int _count = DodoGameManager.instance._GameParams._GUIParam._WarningSignCount;
 
 		for (int _i = 0; _i < _count; ++_i)
 		{

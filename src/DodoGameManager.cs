@@ -524,7 +524,7 @@ public class DodoGameManager : DodoGameScript, InGameTweaker.Listener
     {
         // The interval is drawn uniformly between the configured min and max distance, e.g. min 40
         // and max 60 gives a gap anywhere from 40 to 60 units.
-        _fWaveInterval = Random.Range((float)_GameParams._WaveParam._fDistanceToNextWave_Min, (float)_GameParams._WaveParam._fDistanceToNextWave_Max);
+        _fWaveInterval = Random.Range(_GameParams._WaveParam._fDistanceToNextWave_Min, _GameParams._WaveParam._fDistanceToNextWave_Max);
     }
 
     private void SelectNextItemSpawnTime()
@@ -669,15 +669,15 @@ public class DodoGameManager : DodoGameScript, InGameTweaker.Listener
         // take precedence over Speedy's and Speedy's over Leonidas's.
         if (IndyBonusActivated)
         {
-            fBonusDuration = (float)_GameParams._ItemParam._IndianaBonusDuration;
+            fBonusDuration = _GameParams._ItemParam._IndianaBonusDuration;
         }
         else if (SpeedBonusActivated)
         {
-            fBonusDuration = (float)_GameParams._ItemParam._SpeedBonusDuration;
+            fBonusDuration = _GameParams._ItemParam._SpeedBonusDuration;
         }
         else if (SpartaBonusActivated)
         {
-            fBonusDuration = (float)_GameParams._ItemParam._LeonidasBonusDuration;
+            fBonusDuration = _GameParams._ItemParam._LeonidasBonusDuration;
         }
 
         return fBonusDuration;
@@ -689,7 +689,7 @@ public class DodoGameManager : DodoGameScript, InGameTweaker.Listener
         {
             // The effect is a percentage scaled by the ramp; e.g. 50 with a modifier of 0.5 gives
             // 0.25.
-            return (((float)_GameParams._ItemParam._SpeedBonusLevelEffect / 100f) * _fSpeedModifier);
+            return ((_GameParams._ItemParam._SpeedBonusLevelEffect / 100f) * _fSpeedModifier);
         }
 
         return 0f;
@@ -699,7 +699,7 @@ public class DodoGameManager : DodoGameScript, InGameTweaker.Listener
     {
         if (SpeedBonusActivated)
         {
-            return (((float)_GameParams._ItemParam._SpeedBonusPlayerEffect / 100f) * _fSpeedModifier);
+            return ((_GameParams._ItemParam._SpeedBonusPlayerEffect / 100f) * _fSpeedModifier);
         }
 
         return 0f;
@@ -1055,7 +1055,7 @@ public class DodoGameManager : DodoGameScript, InGameTweaker.Listener
     private void ComputePlayableZone()
     {
         _PlayableZone = new Rect(
-            (-(float)_GameParams._GameplayParam._PlayableZone.width / 2.0f),
+            (-_GameParams._GameplayParam._PlayableZone.width / 2.0f),
             (_GameParams._GameplayParam._PlayableZone.bottomZLimit),
             (_GameParams._GameplayParam._PlayableZone.width),
             (_GameParams._GameplayParam._PlayableZone.topZLimit - _GameParams._GameplayParam._PlayableZone.bottomZLimit)
