@@ -12,7 +12,7 @@ public class DodoGameManager : DodoGameScript, InGameTweaker.Listener
     private float _fGameTime;
     private float _fSpeed;
     private float _fSpeedModifier;
-    private int _fWaveDifficulty;
+    private int _iWaveDifficulty;
     [HideInInspector]
     public bool Failure;
 
@@ -110,7 +110,7 @@ public class DodoGameManager : DodoGameScript, InGameTweaker.Listener
     {
         get
         {
-            return _fWaveDifficulty;
+            return _iWaveDifficulty;
         }
     }
     public bool Started
@@ -370,7 +370,7 @@ public class DodoGameManager : DodoGameScript, InGameTweaker.Listener
 
     public void InitGameplayParam()
     {
-        _fWaveDifficulty = 1;
+        _iWaveDifficulty = 1;
 
         _fSpeed = _GameParams._GameplayParam._LevelSpeed;
 
@@ -708,7 +708,7 @@ public class DodoGameManager : DodoGameScript, InGameTweaker.Listener
     public void UpdateDifficulty()
     {
         // Called once per round by the DODO_END_ROUND trigger.
-        _fWaveDifficulty++;
+        _iWaveDifficulty++;
     }
 
     public bool CanGrabBonus()
