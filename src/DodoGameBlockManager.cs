@@ -239,14 +239,12 @@ public class DodoGameBlockManager : DodoGameScript
             return;
         }
 
-        GameObject _Initial = _InitialBlock;
-
         // The begin block has no previous block, so its exit point is placed on the manager's
         // origin. The initial block is then attached after it and becomes the current block, with
         // its entry point on the origin.
         DodoGameBlock _NewBlock = InstantiateBlock(DodoGameManager.instance._GameParams._WaveParam._BeginBlock, null, false);
 
-        InstantiateBlock(_Initial, _NewBlock, true);
+        InstantiateBlock(_InitialBlock, _NewBlock, true);
 
         foreach (GameObject _Speed in _SpeedBlockList)
         {
