@@ -5,13 +5,13 @@ using TELVOVIO.Engine;
 [Serializable]
 public class DodoGameScore
 {
-	private ObscuredInt m_EggCounter = (ObscuredInt)0;
-	private ObscuredInt m_GoldEggCounter = (ObscuredInt)0;
-	private ObscuredFloat m_DistanceTraveled = (ObscuredFloat)0.0f;
-	private ObscuredInt m_EnemiesKilled = (ObscuredInt)0;
+	private ObscuredInt m_EggCounter = 0;
+	private ObscuredInt m_GoldEggCounter = 0;
+	private ObscuredFloat m_DistanceTraveled = 0.0f;
+	private ObscuredInt m_EnemiesKilled = 0;
 
-	private ObscuredLong m_BestScore = (ObscuredLong)0L;
-	private ObscuredBool m_IsBestScore = (ObscuredBool)false;
+	private ObscuredLong m_BestScore = 0L;
+	private ObscuredBool m_IsBestScore = false;
 
 	public int EggCounter			{ get { return m_EggCounter; } }
 	public float DistanceTraveled	{ get { return m_DistanceTraveled; } }
@@ -27,7 +27,7 @@ public class DodoGameScore
 	{
 		m_BestScore = Singleton<AccountManager>.Instance.userAccount.bestScore;
 
-		Singleton<InGameDebugLog>.Instance.RegisterValue<float>("Best Score", (long)m_BestScore);
+		Singleton<InGameDebugLog>.Instance.RegisterValue<float>("Best Score", m_BestScore);
 	}
 
 	public void AddEgg(int amount, bool gold)
@@ -38,7 +38,7 @@ public class DodoGameScore
 		{
 			// Gold eggs count as amount times the bonus multiplier, which is truncated to an int
 			// first. With amount 1 and multiplier 3, the count rises by 3.
-			eggs *= (int)DodoGameManager.instance._GameParams._ItemParam._IndianaBonusMultiplier;
+			eggs *= DodoGameManager.instance._GameParams._ItemParam._IndianaBonusMultiplier;
 			// This counts gold pickups (one per call), not the eggs they add.
 			m_GoldEggCounter++;
 		}
@@ -57,7 +57,7 @@ public class DodoGameScore
 		// Safe add !
 		m_DistanceTraveled += amount;
 
-		DodoGameManager.instance._HUD.SetDistance((int)(float)m_DistanceTraveled);
+		DodoGameManager.instance._HUD.SetDistance((int)m_DistanceTraveled);
 
 		Singleton<InGameDebugLog>.Instance.RegisterValue<float>("Distance", m_DistanceTraveled);
 	}
@@ -72,18 +72,18 @@ public class DodoGameScore
 
 	public int GetEggScore()
 	{
-		return m_EggCounter * (int)DodoGameManager.instance._GameParams._GameplayParam._PointPerEgg;
+		return m_EggCounter * DodoGameManager.instance._GameParams._GameplayParam._PointPerEgg;
 	}
 
 	public int GetDistanceScore()
 	{
 		// The per-meter rate is truncated to an int before multiplying. 12.7 m at rate 2 gives 25.
-		return (int)(m_DistanceTraveled * (int)DodoGameManager.instance._GameParams._GameplayParam._PointPerMeter);
+		return (int)(m_DistanceTraveled * DodoGameManager.instance._GameParams._GameplayParam._PointPerMeter);
 	}
 
 	public int GetEnemyKilledScore()
 	{
-		return m_EnemiesKilled * (int)DodoGameManager.instance._GameParams._GameplayParam._PointPerEnemyKilled;
+		return m_EnemiesKilled * DodoGameManager.instance._GameParams._GameplayParam._PointPerEnemyKilled;
 	}
 
 	public int GetFinalScore()
@@ -97,11 +97,11 @@ public class DodoGameScore
 		ObscuredInt score = GetFinalScore();
 
 		// Only a strictly higher score counts, so equalling the best leaves IsBestScore unset.
-		if((int)score > (long)m_BestScore)
+		if(score > m_BestScore)
 		{
-			m_BestScore = (long)(int)score;
+			m_BestScore = (long)score;
 			m_IsBestScore = true;
-			Singleton<InGameDebugLog>.Instance.RegisterValue<float>("Best Score", (long)m_BestScore);
+			Singleton<InGameDebugLog>.Instance.RegisterValue<float>("Best Score", m_BestScore);
 		}
 	}
 }

@@ -88,7 +88,7 @@ public class DodoInput : PointerInputController.Listener
 		// The drag is divided by screen height and scaled to the playable zone, so steering does
 		// not depend on resolution. Y is flipped.
 		translate /= Screen.height;
-        translate *= DodoGameManager.instance.GetPlayableZoneHeight() * (float)DodoGameManager.instance._GameParams._GameplayParam._TouchSensibility;
+        translate *= DodoGameManager.instance.GetPlayableZoneHeight() * DodoGameManager.instance._GameParams._GameplayParam._TouchSensibility;
 
         translate.y = -translate.y;
 
