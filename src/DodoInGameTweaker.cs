@@ -19,15 +19,15 @@ public class DodoInGameTweaker
     {
         public override void setValue(float p_value)
         {
-            // The ObscuredFloat cast stores the value in Anti-Cheat's obscured form. The explicit
-            // float cast in getValue turns it back into a plain float.
-            DodoGameManager.instance._GameParams._GameplayParam._LevelSpeed = (ObscuredFloat)p_value;
+            // Assigning to the ObscuredFloat stores the value in Anti-Cheat's obscured form. getValue
+            // turns it back into a plain float.
+            DodoGameManager.instance._GameParams._GameplayParam._LevelSpeed = p_value;
             DodoGameBlockManager.instance.InitialSpeed = p_value;
         }
 
         public override float getValue()
         {
-            return (float)DodoGameManager.instance._GameParams._GameplayParam._LevelSpeed;
+            return DodoGameManager.instance._GameParams._GameplayParam._LevelSpeed;
         }
 
         public override bool DisplayInt()
@@ -40,12 +40,12 @@ public class DodoInGameTweaker
     {
         public override void setValue(float p_value)
         {
-            DodoGameManager.instance._GameParams._GameplayParam._TouchSensibility = (ObscuredFloat)p_value;
+            DodoGameManager.instance._GameParams._GameplayParam._TouchSensibility = p_value;
         }
 
         public override float getValue()
         {
-            return (float)DodoGameManager.instance._GameParams._GameplayParam._TouchSensibility;
+            return DodoGameManager.instance._GameParams._GameplayParam._TouchSensibility;
         }
 
         public override bool DisplayInt()
@@ -58,12 +58,12 @@ public class DodoInGameTweaker
     {
         public override void setValue(float p_value)
         {
-            DodoGameManager.instance._GameParams._GameplayParam._DistanceDisplayFactor = (ObscuredFloat)p_value;
+            DodoGameManager.instance._GameParams._GameplayParam._DistanceDisplayFactor = p_value;
         }
 
         public override float getValue()
         {
-            return (float)DodoGameManager.instance._GameParams._GameplayParam._DistanceDisplayFactor;
+            return DodoGameManager.instance._GameParams._GameplayParam._DistanceDisplayFactor;
         }
 
         public override bool DisplayInt()
@@ -283,12 +283,12 @@ public class DodoInGameTweaker
 
         public override void setValue(float p_value)
         {
-            _param._DodoMoveFactor = (ObscuredFloat)p_value;
+            _param._DodoMoveFactor = p_value;
         }
 
         public override float getValue()
         {
-            return (float)_param._DodoMoveFactor;
+            return _param._DodoMoveFactor;
         }
 
         public override bool DisplayInt()
@@ -311,12 +311,12 @@ public class DodoInGameTweaker
 
         public override void setValue(float p_value)
         {
-            _param._DodoMoveSmooth = (ObscuredFloat)p_value;
+            _param._DodoMoveSmooth = p_value;
         }
 
         public override float getValue()
         {
-            return (float)_param._DodoMoveSmooth;
+            return _param._DodoMoveSmooth;
         }
 
         public override bool DisplayInt()
