@@ -271,7 +271,7 @@ public class DodoGameplayBehaviour : DodoGameScript
 	
 	public void ReinitPlayerParam()
 	{
-		Life = (int)DodoGameManager.instance._GameParams._GameplayParam._Life;
+		Life = DodoGameManager.instance._GameParams._GameplayParam._Life;
 		if ((BoosterManager.Instance != null) && (BoosterManager.Instance.IsSelected("Life")))
 		{
 			Life = DodoGameManager.instance._BoosterParams.m_LifeBonusLives;
@@ -410,26 +410,26 @@ public class DodoGameplayBehaviour : DodoGameScript
 			// e.g. 60 degrees and 4 bullets gives 20. It is computed before the branch, so it
 			// applies to grenade-only shots too, where only one bullet is fired and the step is
 			// never used.
-			spreadAngle = (float)param._bulletWatermelonSpreadAngle / (param._bulletWatermelonShootCount - 1);
+			spreadAngle = param._bulletWatermelonSpreadAngle / (param._bulletWatermelonShootCount - 1);
 			//--- Use the right param
 			if (dodoManager.WatermelonBonusActivated && dodoManager.GrenadeBonusActivated)
 			{
-				ttl = (float)param._bulletGrenadeLifeTime;
-				speed = (float)param._bulletGrenadeSpeed;
+				ttl = param._bulletGrenadeLifeTime;
+				speed = param._bulletGrenadeSpeed;
 				prefabCount = param._bulletWatermelonShootCount;
 				keyId = param._bulletWatermelonPrefab.name;
 			}
 			else if (dodoManager.GrenadeBonusActivated)
 			{
-				ttl = (float)param._bulletGrenadeLifeTime;
-				speed = (float)param._bulletGrenadeSpeed;
+				ttl = param._bulletGrenadeLifeTime;
+				speed = param._bulletGrenadeSpeed;
 				prefabCount = 1;
 				keyId = param._bulletGrenadePrefab.name;
 			}
 			else if (dodoManager.WatermelonBonusActivated)
 			{
-				ttl = (float)param._bulletWatermelonLifeTime;
-				speed = (float)param._bulletWatermelonSpeed;
+				ttl = param._bulletWatermelonLifeTime;
+				speed = param._bulletWatermelonSpeed;
 				prefabCount = param._bulletWatermelonShootCount;
 				keyId = param._bulletWatermelonPrefab.name;
 			}
@@ -440,7 +440,7 @@ public class DodoGameplayBehaviour : DodoGameScript
 				// With several watermelon bullets the fan starts at half the spread below straight
 				// ahead, e.g. 60 degrees gives 60 to 120 in steps of the spread, so the fan is
 				// centred on 90.
-				angle = 90.0f - (float)param._bulletWatermelonSpreadAngle / 2;
+				angle = 90.0f - param._bulletWatermelonSpreadAngle / 2;
 			}
 
 			//--- Spawn the bullets
@@ -479,15 +479,15 @@ public class DodoGameplayBehaviour : DodoGameScript
 		DodoGameManager dodoManager = DodoGameManager.instance;
 		if (dodoManager.GrenadeBonusActivated && dodoManager.WatermelonBonusActivated)
 		{
-			iter = (float)dodoManager._GameParams._ItemParam._shoot._bulletComboShootInterval;
+			iter = dodoManager._GameParams._ItemParam._shoot._bulletComboShootInterval;
 		}
 		else if (dodoManager.GrenadeBonusActivated)
 		{
-			iter = (float)dodoManager._GameParams._ItemParam._shoot._bulletGrenadeShootInterval;
+			iter = dodoManager._GameParams._ItemParam._shoot._bulletGrenadeShootInterval;
 		}
 		else if (dodoManager.WatermelonBonusActivated)
 		{
-			iter = (float)dodoManager._GameParams._ItemParam._shoot._bulletWatermelonShootInterval;
+			iter = dodoManager._GameParams._ItemParam._shoot._bulletWatermelonShootInterval;
 		}
 		
 		return iter;
@@ -893,14 +893,14 @@ public class DodoGameplayBehaviour : DodoGameScript
 	
 	public void AddJumpCount()
 	{
-		if(JumpCounter < (int)_iMaxJump)
+		if(JumpCounter < _iMaxJump)
 		{
 			// Slot 2 - count is re-shown before the increment, the same slot the landing code
 			// hides for that count.
 			_DodoFeather[2-JumpCounter].SetActive(true);
 			JumpCounter += 1;
 		} else
-			JumpCounter = (int)_iMaxJump;
+			JumpCounter = _iMaxJump;
 	}
 	
 	public void onPickEgg(bool bGold)
