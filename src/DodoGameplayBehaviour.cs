@@ -581,8 +581,8 @@ public class DodoGameplayBehaviour : DodoGameScript
 				_SoundBehaviour.HitInvSound.Play();
 				// Random.Range with ints excludes the upper bound, so any index of the array can
 				// be chosen.
-				int p_index = Random.Range(0, DodoGameManager.instance._FxParams.Dodo_SpartanHit.Length);
-				GameObject _newHitSparta = Instantiate(DodoGameManager.instance._FxParams.Dodo_SpartanHit[p_index]) as GameObject;
+				int hitIndex = Random.Range(0, DodoGameManager.instance._FxParams.Dodo_SpartanHit.Length);
+				GameObject _newHitSparta = Instantiate(DodoGameManager.instance._FxParams.Dodo_SpartanHit[hitIndex]) as GameObject;
 				_newHitSparta.transform.position = transform.position;
 				_newHitSparta.transform.parent = transform.parent;
 				_newHitSparta.AddComponent<JD_SelfDestroyParticle>();
@@ -1233,9 +1233,9 @@ public class DodoGameplayBehaviour : DodoGameScript
 		
 		// The speed curve is sampled over the whole flight, 0 at takeoff to 1 at the end of
 		// landing.
-		float p_factor = _fTimer / (fLandingTime3 + fTakeOffTime1 + fFlyTime2);
-		float p_curveValue = DodoGameManager.instance._GameParams._ItemParam._TopGunSpeedCurve.Evaluate(p_factor);
-		DodoGameBlockManager.instance._fCurrentSpeed = _fLastSpeed + (p_curveValue * DodoGameManager.instance._GameParams._ItemParam._TopGunSpeed);
+		float speedFactor = _fTimer / (fLandingTime3 + fTakeOffTime1 + fFlyTime2);
+		float speedCurveValue = DodoGameManager.instance._GameParams._ItemParam._TopGunSpeedCurve.Evaluate(speedFactor);
+		DodoGameBlockManager.instance._fCurrentSpeed = _fLastSpeed + (speedCurveValue * DodoGameManager.instance._GameParams._ItemParam._TopGunSpeed);
 	}
 	#endregion
 	
