@@ -136,7 +136,7 @@ public class DodoPlayerController : DodoGameScript
     private void CalculateMoveOnCollider(ref Vector3 move, Vector3 closestHitPosition, Vector3 closestHitExtents, Vector3 dodoPosition, Vector3 dodoExtents)
     {
         bool isDodoUpThanHit = dodoPosition.z > closestHitPosition.z;
-        bool isDodoLeftThanHit = dodoPosition.x > closestHitPosition.x;
+        bool isDodoRightThanHit = dodoPosition.x > closestHitPosition.x;
 
         bool isDodoThroughHitUp = (dodoPosition.z - dodoExtents.z) <= (closestHitPosition.z + closestHitExtents.z);
         bool isDodoThroughHitLeft = (dodoPosition.x + dodoExtents.x) >= (closestHitPosition.x - closestHitExtents.x);
@@ -144,15 +144,15 @@ public class DodoPlayerController : DodoGameScript
         bool isDodoThroughHitDown = (dodoPosition.z + dodoExtents.z) >= (closestHitPosition.z - closestHitExtents.z);
         bool isDodoThroughHitRight = (dodoPosition.x - dodoExtents.x) <= (closestHitPosition.x + closestHitExtents.x);
 
-        if (isDodoUpThanHit && !isDodoLeftThanHit)
+        if (isDodoUpThanHit && !isDodoRightThanHit)
         {
             CalculateMoveOnCollider_Up_Left(ref move, closestHitPosition, closestHitExtents, dodoPosition, dodoExtents, isDodoThroughHitUp, isDodoThroughHitLeft);
         }
-        else if (isDodoUpThanHit && isDodoLeftThanHit)
+        else if (isDodoUpThanHit && isDodoRightThanHit)
         {
             CalculateMoveOnCollider_Up_Right(ref move, closestHitPosition, closestHitExtents, dodoPosition, dodoExtents, isDodoThroughHitUp, isDodoThroughHitRight);
         }
-        else if (!isDodoUpThanHit && !isDodoLeftThanHit)
+        else if (!isDodoUpThanHit && !isDodoRightThanHit)
         {
             CalculateMoveOnCollider_Down_Left(ref move, closestHitPosition, closestHitExtents, dodoPosition, dodoExtents, isDodoThroughHitDown, isDodoThroughHitLeft);
         }
