@@ -93,8 +93,7 @@ public class DodoWelcomeMenuAction : MonoBehaviour
 			return;
 		currentPane = Pane.FADE_OUT;
 		
-		GameObject gameObject = Instantiate(sceneTransition) as GameObject;
-		SceneTransition transition = gameObject.GetComponent<SceneTransition>();
+		SceneTransition transition = (Instantiate(sceneTransition) as GameObject).GetComponent<SceneTransition>();
 		// Hands the held operation to the transition, which takes over the scene switch.
 		transition.Operation = _async;
 	}
