@@ -305,7 +305,7 @@ public class HedgehogBehaviour : DodoEnemyBehaviour {
 			                                 - Mathf.Sin( fCurAngle * 0.017453292f) ); 			
 			
 			HedgehogSpike behaviour = spike.GetComponent<HedgehogSpike>();
-			behaviour.SetSpikeParameters(vSpikeDir, (float)_SpikeSpeed, _SpikeLifeTime);
+			behaviour.SetSpikeParameters(vSpikeDir, _SpikeSpeed, _SpikeLifeTime);
 		}
 	}
 	
