@@ -298,11 +298,11 @@ public class HedgehogBehaviour : DodoEnemyBehaviour {
 			spike.transform.rotation	= Quaternion.Euler(0.0f, fCurAngle, 0.0f);
 			spike.transform.parent		= spikeFolder.transform;
 			
-			// 0.017453292 converts degrees to radians. For example, 90° gives the direction
+			// Mathf.Deg2Rad converts degrees to radians. For example, 90° gives the direction
 			// (0,0,-1).
-			Vector3 vSpikeDir = new Vector3(	Mathf.Cos( fCurAngle * 0.017453292f), 
+			Vector3 vSpikeDir = new Vector3(	Mathf.Cos( fCurAngle * Mathf.Deg2Rad), 
 			                                	0.0f,
-			                                 - Mathf.Sin( fCurAngle * 0.017453292f) ); 			
+			                                 - Mathf.Sin( fCurAngle * Mathf.Deg2Rad) ); 			
 			
 			HedgehogSpike behaviour = spike.GetComponent<HedgehogSpike>();
 			behaviour.SetSpikeParameters(vSpikeDir, _SpikeSpeed, _SpikeLifeTime);
