@@ -79,9 +79,9 @@ public class DodoEnemyWave : DodoGameElement
 		}
 		if(_InGameEnemyList.Count>0){
 			//updates all enemies
-			foreach(DodoEnemyBehaviour i in _InGameEnemyList.ToArray()){
-				if(i && i.gameObject.activeSelf){ //< enemies might be destroyed otherwise
-					i.OnUpdate();
+			foreach(DodoEnemyBehaviour enemy in _InGameEnemyList.ToArray()){
+				if(enemy && enemy.gameObject.activeSelf){ //< enemies might be destroyed otherwise
+					enemy.OnUpdate();
 				}
 			}
 		}
