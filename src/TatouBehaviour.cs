@@ -38,7 +38,7 @@ public class TatouBehaviour : DodoEnemyBehaviour {
 	}
 	
 	public override void InitValue() {
-		_Target = (DodoGameManager.instance._Player as DodoGameScript).gameObject;
+		_Target = DodoGameManager.instance._Player.gameObject;
 		_Render.transform.localScale = new Vector3(_Params._TatouParam._fScaleFactor, _Params._TatouParam._fScaleFactor, _Params._TatouParam._fScaleFactor);
 		_iLife = _Params._TatouParam._iLife;
 		
