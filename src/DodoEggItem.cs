@@ -172,7 +172,7 @@ public class DodoEggItem : DodoPickableItem
 		
 		// Transition time comes from game parameters; a value of zero skips the curve and snaps on
 		// the first frame.
-		float transition_time = (float)DodoGameManager.instance._GameParams._ItemParam._EggTransitionTime;
+		float transition_time = DodoGameManager.instance._GameParams._ItemParam._EggTransitionTime;
 		_transitionTimer += Time.deltaTime;
 		
 		GameObject goIN, goOUT;
