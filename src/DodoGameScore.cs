@@ -36,8 +36,8 @@ public class DodoGameScore
 
 		if (gold)
 		{
-			// Gold eggs count as amount times the bonus multiplier, which is truncated to an int
-			// first. With amount 1 and multiplier 3, the count rises by 3.
+			// Gold eggs count as amount times the bonus multiplier. With amount 1 and multiplier 3,
+			// the count rises by 3.
 			eggs *= DodoGameManager.instance._GameParams._ItemParam._IndianaBonusMultiplier;
 			// This counts gold pickups (one per call), not the eggs they add.
 			m_GoldEggCounter++;
@@ -77,7 +77,7 @@ public class DodoGameScore
 
 	public int GetDistanceScore()
 	{
-		// The per-meter rate is truncated to an int before multiplying. 12.7 m at rate 2 gives 25.
+		// The product is truncated to an int: 12.7 m at rate 2 gives 25.
 		return (int)(m_DistanceTraveled * DodoGameManager.instance._GameParams._GameplayParam._PointPerMeter);
 	}
 
